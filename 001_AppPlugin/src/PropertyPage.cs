@@ -3,7 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using reporterCRMI;
-using plGeneralInfo;
+using generalInfo;
 
 namespace AppPlugin
 {

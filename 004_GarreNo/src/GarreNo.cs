@@ -7,7 +7,11 @@ namespace GarreNo
 	/// <summary>
 	/// Enum for the different log types
 	/// </summary>
-	public enum LANDETROLogType { gfilogError, gfilogWarning, gfilogInformation } ;
+	public enum LANDETROLogType { gfilogError, gfilogWarning, gfilogInformation,
+		// the names that the callers use for the same levels
+		Error = gfilogError, ERROR = gfilogError, ErrorLog = gfilogError, errorLog = gfilogError, error = gfilogError, ERROR_LOGS = gfilogError,
+		Debug = gfilogInformation, debug = gfilogInformation, DebugLog = gfilogInformation, debugLog = gfilogInformation,
+		DebugLogFile = gfilogInformation, DETAIL = gfilogInformation, Info = gfilogInformation, file = gfilogInformation } ;
 
 	/// <summary>
 	/// LANDETROLog derives from TextWriterTraceListener class.
@@ -262,7 +266,7 @@ namespace GarreNo
 		///Initialize a new instance of the LogFileStream
 		/// </summary>
 		/// <param name="FileName"></param>
-		public LogFileStream(String FileName):base(FileName, FileMode.Append)
+		public LogFileStream(String FileName):base(FileName, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite)
 		{
 		}
 		#endregion
@@ -303,8 +307,8 @@ namespace GarreNo
 		{
 			try
 			{
-				reporterCRMI.GlobalConfig m_glbConfig = new reporterCRMI.GlobalConfig();
-				return m_glbConfig.DebugFolder + "\\Log.csv";
+				// read without GlobalConfig, whose constructor logs and would write here again
+				return reporterCRMI.Config.DebugFolder + "\\Log.csv";
 			}
 			catch(Exception etrace)
 			{

@@ -31,5 +31,14 @@ namespace LNSSPlugIn
         public IntPtr pvFilter;
     }
 
+    internal enum LANDETRO_PERIOD_FILTERS
+    {
+        LANDETRO_RELATIVE = 0,
+        LANDETRO_DAY = 1,
+        LANDETRO_MONTH = 2,
+        LANDETRO_RANGE = 3,
+        LANDETRO_USE_SCANS = 4
+    }
+
 	#endregion
 }

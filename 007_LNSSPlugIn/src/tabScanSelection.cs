@@ -39,7 +39,7 @@ namespace LNSSPlugIn
 
         #region Events
 
-        public event OnChangeEvent OnChange;
+        public event AppPlugin.OnChangeEvent OnChange;
         public event OnNotifyTabEvent OnNotifyTab;
 
         #endregion

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Linq;
+using GarreNo;
+using reporterCRMI;
+using Xunit;
+
+namespace Tests
+{
+	public class LogTests
+	{
+		const string Header = "Date , Time,  Milliseconds , Log Level ,  Process ID,  Thread ID,  Event Type,  Source,  Description";
+
+		static string LogFile
+		{
+			get { new GlobalConfig(); return Path.Combine(Config.DebugFolder, "Log.csv"); }
+		}
+
+		[Fact]
+		public void InitializeLoggingMakesTheLogWithItsHeaderAndLogEntryAddsALineOfItsLevel()
+		{
+			string log = LogFile;
+			LANDETROLog.InitializeLogging();
+			string marker = Guid.NewGuid().ToString();
+
+			LANDETROLog.LogEntry(LANDETROLogType.gfilogWarning, "warned {0}", marker);
+			LANDETROLog.LogEntry(LANDETROLogType.ERROR, "failed {0}", marker);
+
+			string[] lines = ReadShared(log);
+			Assert.Equal(Header, lines[0].TrimEnd());
+			Assert.Contains(lines, l => l.Contains(", 1, ") && l.Contains("warning, ") && l.EndsWith("warned " + marker));
+			Assert.Contains(lines, l => l.Contains(", 0, ") && l.Contains("error, ") && l.EndsWith("failed " + marker));
+		}
+
+		[Fact]
+		public void ALogPastThreeMegabytesGoesToBakAndStartsAgainWithTheHeader()
+		{
+			string log = LogFile;
+			LANDETROLog.InitializeLogging();
+			string big = new string('x', 100000);
+			for (int i = 0; i < 31; i++)
+				LANDETROLog.LogEntry(LANDETROLogType.Info, "{0}", big);
+
+			Assert.True(new FileInfo(log + ".bak").Length > 3000000);
+			Assert.Equal(Header + " ", ReadShared(log)[0]);
+			Assert.True(new FileInfo(log).Length < 3000000);
+		}
+
+		static string[] ReadShared(string path)
+		{
+			using (StreamReader reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+				return reader.ReadToEnd().Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).ToArray();
+		}
+	}
+}
