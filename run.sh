@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # The report console's commands (see README.md):
 #   ./run.sh test    installs what is missing, builds every part, runs the tests under Xvfb
-#   ./run.sh start   installs what is missing, builds and starts the console
+#   ./run.sh start   installs what is missing, builds and starts the console (under xvfb-run where there is no display)
 set -euo pipefail
 cd "$(dirname "$0")"
 root=$(pwd)
@@ -41,6 +41,12 @@ case "${1:-test}" in
 		seed_registry
 		timeout 900 xvfb-run -a dotnet test tests/Tests.csproj --no-build -nologo
 		;;
+	start)
+		dotnet build ReportConsole.sln -nologo -v q
+		seed_registry
+		cd "$out"
+		if [ -n "${DISPLAY:-}" ]; then mono Framework.exe; else xvfb-run -a mono Framework.exe; fi
+		;;
 	*)
-		echo "usage: $0 test" >&2; exit 2 ;;
+		echo "usage: $0 test|start" >&2; exit 2 ;;
 esac
