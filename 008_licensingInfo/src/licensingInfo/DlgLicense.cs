@@ -100,7 +100,6 @@ namespace licensingInfo
 			// btnOK
 			// 
 			this.btnOK.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
-			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnOK.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.btnOK.Location = new System.Drawing.Point(241, 136);
 			this.btnOK.Name = "btnOK";
@@ -111,7 +110,6 @@ namespace licensingInfo
 			// btnCancel
 			// 
 			this.btnCancel.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
-			this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.btnCancel.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.btnCancel.Location = new System.Drawing.Point(322, 136);
 			this.btnCancel.Name = "btnCancel";
@@ -233,6 +231,8 @@ namespace licensingInfo
 			{
 				licensing.LicenseKey		= edLicenseKey.Text;
 				m_bCanClose = true;
+				// closes only once the key is accepted (the dialog's result is set here, not by the button)
+				DialogResult = DialogResult.OK;
 			}
 		}
 
@@ -244,6 +244,7 @@ namespace licensingInfo
 		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
 			m_bCanClose = true;
+			DialogResult = DialogResult.Cancel;
 		}
 	}
 }

@@ -1,0 +1,95 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Framework;
+
+namespace Tests
+{
+	/// <summary>
+	/// Starts the console as its start command does (from the output folder) and answers the
+	/// modal boxes that a path opens, since nobody clicks under Xvfb.
+	/// </summary>
+	static class Ui
+	{
+		public static readonly string Out = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+
+		public static mainForm StartConsole()
+		{
+			Environment.CurrentDirectory = Out;
+			// the test host runs from the SDK's folder: the code's Application.StartupPath\data is the program's data
+			string data = Path.Combine(Application.StartupPath, "data");
+			if (!Directory.Exists(data))
+				Process.Start("ln", "-s \"" + Out + "/data\" \"" + data + "\"").WaitForExit();
+			mainForm form = new mainForm();
+			form.Show();
+			Pump();
+			return form;
+		}
+
+		public static void Pump()
+		{
+			for (int i = 0; i < 20; i++)
+				Application.DoEvents();
+		}
+
+		public static TreeNode Node(mainForm form, string text)
+		{
+			return All(form.toolsTree.Nodes).First(n => n.Text == text);
+		}
+
+		static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+		{
+			foreach (TreeNode node in nodes)
+			{
+				yield return node;
+				foreach (TreeNode child in All(node.Nodes))
+					yield return child;
+			}
+		}
+
+		public static T Find<T>(Control parent) where T : Control
+		{
+			foreach (Control c in parent.Controls)
+			{
+				if (c is T)
+					return (T)c;
+				T found = Find<T>(c);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Runs the steps one by one while a modal box is up, each on the top modal form; the
+		/// returned action runs the path that opens the boxes.
+		/// </summary>
+		public static void Answer(Action opens, params Action<Form>[] steps)
+		{
+			int next = 0;
+			Timer timer = new Timer();
+			timer.Interval = 300;
+			timer.Tick += delegate
+			{
+				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+				if (top == null || next >= steps.Length)
+					return;
+				Action<Form> step = steps[next++];
+				// run outside the tick: a step that opens a box waits in it, and the timer must tick on
+				top.BeginInvoke((MethodInvoker)delegate { step(top); });
+			};
+			timer.Start();
+			try { opens(); }
+			finally { timer.Stop(); }
+			if (next < steps.Length)
+				throw new InvalidOperationException("only " + next + " of " + steps.Length + " answers were given");
+		}
+
+		public static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(o);
+		}
+	}
+}
