@@ -1,6 +1,7 @@
 // Stand-in for AxSHDocVw, the Internet Explorer browser control. A plain control that runs no
 // script: Navigate raises BeforeNavigate2 and, unless it is cancelled, shows the text of a local
-// page and of the local pages it frames, then raises DocumentComplete.
+// page and of the local pages it frames, then raises DocumentComplete. about:blank, which a page
+// asks for on load to have a document, gives one and leaves a page that is already shown.
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -64,8 +65,11 @@ namespace AxSHDocVw
 			if (before.cancel)
 				return;
 
-			view.Text = File.Exists(URL) ? PageText(URL) : "";
-			document = new mshtml.HTMLDocument();
+			if (URL != "about:blank" || document == null)
+			{
+				view.Text = File.Exists(URL) ? PageText(URL) : "";
+				document = new mshtml.HTMLDocument();
+			}
 			if (DocumentComplete != null)
 				DocumentComplete(this, new DWebBrowserEvents2_DocumentCompleteEvent(this, URL));
 		}

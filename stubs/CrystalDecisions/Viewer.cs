@@ -18,7 +18,6 @@ namespace CrystalDecisions.Windows.Forms
 			rows.View = View.Details;
 			rows.Dock = DockStyle.Fill;
 			heading.Dock = DockStyle.Top;
-			heading.Height = 48;
 			Controls.Add(rows);
 			Controls.Add(heading);
 		}
@@ -52,6 +51,7 @@ namespace CrystalDecisions.Windows.Forms
 					text.Append(value.Value + " ");
 			}
 			heading.Text = text.ToString();
+			heading.Height = 15 * (report.ParameterFields.Count + 1) + 4;
 			foreach (string column in report.Columns)
 				rows.Columns.Add(column, 120, HorizontalAlignment.Left);
 			foreach (string[] row in report.Rows)
