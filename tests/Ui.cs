@@ -51,15 +51,18 @@ namespace Tests
 
 		public static T Find<T>(Control parent) where T : Control
 		{
+			return All<T>(parent).FirstOrDefault();
+		}
+
+		public static System.Collections.Generic.IEnumerable<T> All<T>(Control parent) where T : Control
+		{
 			foreach (Control c in parent.Controls)
 			{
 				if (c is T)
-					return (T)c;
-				T found = Find<T>(c);
-				if (found != null)
-					return found;
+					yield return (T)c;
+				foreach (T found in All<T>(c))
+					yield return found;
 			}
-			return null;
 		}
 
 		/// <summary>
