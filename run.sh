@@ -2,6 +2,7 @@
 # The report console's commands (see README.md):
 #   ./run.sh test    installs what is missing, builds every part, runs the tests under Xvfb
 #   ./run.sh start   installs what is missing, builds and starts the console (under xvfb-run where there is no display)
+#   ./run.sh schedule  runs the scheduler host example once: the due scheduled reports are generated
 set -euo pipefail
 cd "$(dirname "$0")"
 root=$(pwd)
@@ -47,6 +48,12 @@ case "${1:-test}" in
 		cd "$out"
 		if [ -n "${DISPLAY:-}" ]; then mono Framework.exe; else xvfb-run -a mono Framework.exe; fi
 		;;
+	schedule)
+		dotnet build ReportConsole.sln -nologo -v q
+		seed_registry
+		cd "$out"
+		mono SchedulerHost.exe
+		;;
 	*)
-		echo "usage: $0 test|start" >&2; exit 2 ;;
+		echo "usage: $0 test|start|schedule" >&2; exit 2 ;;
 esac

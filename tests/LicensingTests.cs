@@ -30,16 +30,17 @@ namespace Tests
 		public void EveryKeyIsRefusedAndCancelSavesNothing()
 		{
 			string before = new Licensing().LicenseKey;
-			string refusal = null;
 			bool openAfterRefusal = false;
+			string caption = null;
 			DialogResult result = DialogResult.None;
 			using (DlgLicense dialog = new DlgLicense())
 			{
 				Ui.Answer(() => result = dialog.ShowDialog(),
 					d => { dialog.edLicenseKey.Text = "AAAA-BBBB-CCCC-DDDD"; Ui.Field<Button>(dialog, "btnOK").PerformClick(); },
-					box => { refusal = Ui.Find<Label>(box) != null ? Ui.Find<Label>(box).Text : box.Text; box.Close(); },
+					box => { caption = box.Text; box.Close(); },
 					d => { openAfterRefusal = dialog.Visible; Ui.Field<Button>(dialog, "btnCancel").PerformClick(); });
 			}
+			Assert.Equal("Error", caption);
 			Assert.True(openAfterRefusal);
 			Assert.Equal(DialogResult.Cancel, result);
 			Assert.Equal(before, new Licensing().LicenseKey);

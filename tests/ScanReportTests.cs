@@ -27,7 +27,7 @@ namespace Tests
 
 		public void Dispose()
 		{
-			File.Copy(Path.Combine(Ui.Out, "../006_Framework/data/Plug-ins/LNSS/pluginLNSSData.xml"), Path.Combine(Ui.Out, "data/Plug-ins/LNSS/pluginLNSSData.xml"), true);
+			Ui.RestoreData();
 		}
 
 		static string[] Generate(mainForm form, string node, out string heading)

@@ -28,6 +28,13 @@ namespace Tests
 			return form;
 		}
 
+		/// <summary>The data files that the tests change, as they ship.</summary>
+		public static void RestoreData()
+		{
+			foreach (string file in new[] { "Plug-ins/LNSS/pluginLNSSData.xml", "toolcfg_scheduler.xml", "toolcfg_licensing.xml" })
+				File.Copy(Path.Combine(Out, "../006_Framework/data", file), Path.Combine(Out, "data", file), true);
+		}
+
 		public static void Pump()
 		{
 			for (int i = 0; i < 20; i++)

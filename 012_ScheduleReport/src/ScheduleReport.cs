@@ -17,6 +17,12 @@ namespace ScheduleReport
 
 
         public object[] m_communicationList;
+
+        // the framework that the property pages send their requests through
+        public IFramework Framework
+        {
+            get { return _Framework; }
+        }
         System.Threading.Timer m_stateTimer;
         MessageQueue m_messageQueue;
 

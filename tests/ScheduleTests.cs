@@ -1,0 +1,225 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using Framework;
+using reporterCRMI;
+using ScheduleReport;
+using Xunit;
+using FrameworkPlugin = Framework.FrameworkPlugin;
+
+namespace Tests
+{
+	public class ScheduleTests : IDisposable
+	{
+		const string SchedFile = "\\toolcfg_scheduler.xml";
+
+		public ScheduleTests() { Ui.RestoreData(); }
+		public void Dispose() { Ui.RestoreData(); }
+
+		static string Data(string file) { return File.ReadAllText(Path.Combine(Ui.Out, "data", file)); }
+
+		static ScheduleReport.ScheduleReport Scheduler(mainForm form)
+		{
+			form.toolsTree.SelectedNode = Ui.Node(form, "Scheduled Reports");
+			Ui.Pump();
+			return (ScheduleReport.ScheduleReport)((FrameworkPlugin)form.toolsTree.SelectedNode.Tag).Instance;
+		}
+
+		[Fact]
+		public void ANewScheduledReportIsSavedWithItsFilterAndListed()
+		{
+			using (mainForm form = Ui.StartConsole())
+			{
+				ScheduleReport.ScheduleReport scheduler = Scheduler(form);
+				Ui.Answer(() => scheduler.EventOnAction_NewScheduledReport(null), page =>
+				{
+					Ui.Field<ComboBox>(page, "comboApplication").SelectedIndex = 1;
+					Ui.Field<TextBox>(page, "textBoxDescription").Text = "Weekly scans";
+					Ui.Field<Button>(page, "buttonOk").PerformClick();
+				});
+
+				Assert.Contains("reportid=\"repPlugInScans\"", Data("toolcfg_scheduler.xml"));
+				Assert.Contains("description=\"Weekly scans\"", Data("toolcfg_scheduler.xml"));
+				Assert.Contains("filterPlugInrepPlugInScanssched0", Data("Plug-ins/LNSS/pluginLNSSData.xml"));
+				ListView list = Ui.Find<ListView>(Ui.Find<ScheduleReportForm>(form));
+				Assert.Equal("Weekly scans", list.Items.Cast<ListViewItem>().Single().SubItems[1].Text);
+
+				list.Items[0].Checked = true;
+				Assert.Contains("enabled=\"true\"", Data("toolcfg_scheduler.xml"));
+			}
+		}
+
+		[Fact]
+		public void OkWithoutAnApplicationIsRefusedAndCancelLeavesNothingBehind()
+		{
+			using (mainForm form = Ui.StartConsole())
+			{
+				ScheduleReport.ScheduleReport scheduler = Scheduler(form);
+				string refusal = null;
+				Ui.Answer(() => scheduler.EventOnAction_NewScheduledReport(null),
+					page => Ui.Field<Button>(page, "buttonOk").PerformClick(),
+					box => { refusal = box.Text; box.Close(); },
+					page =>
+					{
+						Ui.Field<ComboBox>(page, "comboApplication").SelectedIndex = 1;
+						Ui.Field<Button>(page, "buttonProperties").PerformClick();
+					},
+					filterPage => Ui.All<Button>(filterPage).First(b => b.Text == "Cancel").PerformClick(),
+					page => Ui.Field<Button>(page, "buttonCancel").PerformClick());
+
+				Assert.Equal("LANDETRO Reporter", refusal); // the refusal's box, after which the page was still open
+				Assert.DoesNotContain("<report", Data("toolcfg_scheduler.xml"));
+				Assert.DoesNotContain("sched0", Data("Plug-ins/LNSS/pluginLNSSData.xml"));
+			}
+		}
+
+		[Fact]
+		public void TheDefaultsAreSavedAndANewScheduledReportStartsFromThem()
+		{
+			using (mainForm form = Ui.StartConsole())
+			{
+				ScheduleReport.ScheduleReport scheduler = Scheduler(form);
+				Ui.Answer(() => scheduler.EventOnAction_ScheduledReportProperties(null), page =>
+				{
+					Ui.Field<TextBox>(page, "textTo").Text = "audit@localhost";
+					Ui.Field<TextBox>(page, "textPort").Text = "2525";
+					Ui.Field<TextBox>(page, "textFolder").Text = "audit";
+					Ui.Field<Button>(page, "buttonOk").PerformClick();
+				});
+
+				reporterCRMI.Framework fx = new reporterCRMI.Framework();
+				fx.SetXMLFileName(SchedFile);
+				ScheduleSettings defaults = fx.ScheduleSettings;
+				defaults.SetWorkingNode("email");
+				Assert.Equal("audit@localhost", defaults.GetProperty("to"));
+				Assert.Equal("2525", defaults.GetProperty("port"));
+				defaults.SetWorkingNode("folder");
+				Assert.Equal("audit", defaults.GetProperty("folder"));
+
+				using (ScheduledPropertyPage page = new ScheduledPropertyPage(null, scheduler))
+				{
+					Assert.Equal("audit@localhost", Ui.Field<TextBox>(page, "textTo").Text);
+					Assert.Equal("audit", Ui.Field<TextBox>(page, "textFolder").Text);
+				}
+			}
+		}
+
+		[Fact]
+		public void TheHostGeneratesADueReportIntoItsFolderMailsItAndRemovesAOneTimeReport()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
+			smtp.Start();
+			string mail = null;
+			Thread server = new Thread(() => mail = ServeOneMail(smtp));
+			server.Start();
+
+			File.WriteAllText(Path.Combine(Ui.Out, "data/toolcfg_scheduler.xml"), Data("toolcfg_scheduler.xml").Replace("<Reports />",
+				"<Reports><report id=\"sched0\" enabled=\"true\" applicationid=\"mainPluginLNSS\" categoryid=\"appPlugInLNSS\" reportid=\"repPlugInScans\" reportname=\"Scans\" onetime=\"1\" every=\"0\" cuantum=\"1\" unit=\"1\" date=\"12/10/2025 12:00:00 PM\">" +
+				"<email isUsed=\"1\" to=\"audit@localhost\" cc=\"\" from=\"reporter@localhost\" server=\"127.0.0.1\" port=\"" + ((IPEndPoint)smtp.LocalEndpoint).Port + "\" username=\"\" password=\"\" isSMTP=\"0\" format=\"0\" />" +
+				"<folder isUsed=\"1\" folder=\"" + folder + "\" format=\"1\" /></report></Reports>"));
+			File.WriteAllText(Path.Combine(Ui.Out, "data/Plug-ins/LNSS/pluginLNSSData.xml"), new System.Text.RegularExpressions.Regex("<Filters />").Replace(Data("Plug-ins/LNSS/pluginLNSSData.xml"),
+				"<Filters><filter id=\"filterPlugInrepPlugInScanssched0\" name=\"sched0\" visible=\"0\"><tabGeneral><queries><query name=\"Scan profile\" stringcondition=\"is\" operator=\"\">Full scan</query></queries></tabGeneral>" +
+				"<tabPeriod selectedType=\"3\" rangeFirst=\"12/01/2025 12:00:00 AM\" rangeLast=\"12/31/2025 11:59:00 PM\" /><tabScanSelection useLastScan=\"False\" /></filter></Filters>", 1));
+
+			ProcessStartInfo host = new ProcessStartInfo("mono", "SchedulerHost.exe");
+			host.WorkingDirectory = Ui.Out;
+			host.UseShellExecute = false;
+			Assert.True(Process.Start(host).WaitForExit(120000));
+			server.Join(10000);
+			smtp.Stop();
+
+			string export = File.ReadAllText(Directory.GetFiles(folder, "Scans_*.xls").Single());
+			Assert.Equal(new[] { "S-0001", "S-0002", "S-0006" }, export.Split('\n').Skip(2).Where(l => l.Length > 0).Select(l => l.Split('\t')[0]));
+			Assert.Contains("RCPT TO: <audit@localhost>", mail);
+			Assert.Contains("Scans_", mail);
+			Assert.Contains(Convert.ToBase64String(Encoding.UTF8.GetBytes("Scans\n")).Substring(0, 6), mail);
+			Assert.DoesNotContain("sched0", Data("toolcfg_scheduler.xml"));
+			Assert.DoesNotContain("sched0", Data("Plug-ins/LNSS/pluginLNSSData.xml"));
+		}
+
+		// a minimal SMTP server on 127.0.0.1 that takes one mail
+		static string ServeOneMail(TcpListener listener)
+		{
+			StringBuilder seen = new StringBuilder();
+			using (TcpClient client = listener.AcceptTcpClient())
+			using (StreamReader reader = new StreamReader(client.GetStream()))
+			using (StreamWriter writer = new StreamWriter(client.GetStream()))
+			{
+				writer.AutoFlush = true;
+				writer.Write("220 localhost\r\n");
+				bool data = false;
+				for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
+				{
+					seen.AppendLine(line);
+					if (data)
+					{
+						if (line == ".") { data = false; writer.Write("250 OK\r\n"); }
+						continue;
+					}
+					string verb = line.Split(' ')[0].ToUpperInvariant();
+					if (verb == "DATA") { data = true; writer.Write("354 go on\r\n"); }
+					else if (verb == "QUIT") { writer.Write("221 bye\r\n"); break; }
+					else writer.Write("250 OK\r\n");
+				}
+			}
+			return seen.ToString();
+		}
+
+		[Fact]
+		public void ScheduledReportsAreNumberedWalkedFoundAndRemoved()
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml("<Configuration><Reports><report id=\"sched0\" /><report id=\"sched2\" /></Reports></Configuration>");
+			ScheduleSettings reports = new ScheduleSettings(doc.SelectSingleNode("Configuration/Reports"), doc);
+
+			reports.CreateScheduledReportNode();
+			Assert.Equal("sched1", reports.GetProperty("id"));
+			reports.SetScheduledWorkingNode("email");
+			reports.SetProperty("to", "a@b");
+			Assert.True(reports.MoveToReport("sched1"));
+			reports.SetScheduledWorkingNode("email");
+			Assert.Equal("a@b", reports.GetProperty("to"));
+
+			Assert.True(reports.MoveFirstReport());
+			Assert.Equal("sched0", reports.GetProperty("id"));
+			Assert.True(reports.MoveNextReport());
+			Assert.True(reports.MoveNextReport());
+			Assert.Equal("sched1", reports.GetProperty("id"));
+			Assert.False(reports.MoveNextReport());
+			Assert.True(reports.MoveLastReport());
+			Assert.Equal("sched1", reports.GetProperty("id"));
+
+			reports.RemoveReport("sched0");
+			Assert.False(reports.MoveToReport("sched0"));
+			Assert.False(reports.MoveToReport(""));
+			reports.CreateScheduledReportNode();
+			Assert.Equal("sched0", reports.GetProperty("id"));
+			Assert.Equal(3, reports.ChildReportsCount);
+		}
+
+		[Fact]
+		public void ComLinkReadsAndWritesDatesAsDayNumbers()
+		{
+			File.WriteAllText(Path.Combine(Ui.Out, "data/toolcfg_scheduler.xml"), Data("toolcfg_scheduler.xml").Replace("<Reports />",
+				"<Reports><report id=\"sched0\" date=\"12/10/2025 12:00:00 PM\" /><report id=\"sched1\" /></Reports>"));
+			COMLink.COMLink link = new COMLink.COMLink();
+
+			Assert.Equal("sched0", link.MoveFirstScheduledScan());
+			Assert.Equal(46001.5, link.GetDateValue("date"));
+			link.SetDateValue("date", 46002.25);
+			Assert.Equal("12/11/2025 6:00:00 AM", link.GetValue("date"));
+			Assert.Equal(46002.25, link.GetDateValue("date"));
+			Assert.Equal("sched1", link.MoveNextScheduledScan());
+			Assert.Equal(0, link.GetDateValue("date"));
+			Assert.Null(link.MoveNextScheduledScan());
+		}
+	}
+}
