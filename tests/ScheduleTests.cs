@@ -174,6 +174,29 @@ namespace Tests
 		}
 
 		[Fact]
+		public void UpdateUiFromComLinkRefreshesTheListThroughThePluginsTimer()
+		{
+			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Config.RegistryConfig, true);
+			key.SetValue("UpdateScheduled", 1); // set before the page exists: the plug-in waits for it
+			using (mainForm form = Ui.StartConsole())
+			{
+				Thread.Sleep(1500);
+				Scheduler(form);
+				File.WriteAllText(Path.Combine(Ui.Out, "data/toolcfg_scheduler.xml"), Data("toolcfg_scheduler.xml").Replace("<Reports />",
+					"<Reports><report id=\"sched0\" reportname=\"Scans\" description=\"from the service\" /></Reports>"));
+				new COMLink.COMLink().SendMessage("UpdateUI", null, null, null);
+				for (int i = 0; i < 20 && Convert.ToInt32(key.GetValue("UpdateScheduled")) == 1; i++)
+				{
+					Thread.Sleep(100);
+					Ui.Pump();
+				}
+				Ui.Pump();
+				Assert.Equal(0, Convert.ToInt32(key.GetValue("UpdateScheduled")));
+				Assert.Equal("from the service", Ui.Find<ListView>(Ui.Find<ScheduleReportForm>(form)).Items[0].SubItems[1].Text);
+			}
+		}
+
+		[Fact]
 		public void ScheduledReportsAreNumberedWalkedFoundAndRemoved()
 		{
 			XmlDocument doc = new XmlDocument();

@@ -23,6 +23,16 @@ namespace Tests
 			if (!Directory.Exists(data))
 				Process.Start("ln", "-s \"" + Out + "/data\" \"" + data + "\"").WaitForExit();
 			mainForm form = new mainForm();
+			// a closed console's scheduler timer stops, as the process that ran it would end
+			form.Disposed += delegate
+			{
+				foreach (TreeNode node in All(form.toolsTree.Nodes))
+				{
+					FrameworkPlugin pie = node.Tag as FrameworkPlugin;
+					if (pie != null && pie.Instance is ScheduleReport.ScheduleReport)
+						Field<System.Threading.Timer>(pie.Instance, "m_stateTimer").Dispose();
+				}
+			};
 			form.Show();
 			Pump();
 			return form;

@@ -91,7 +91,8 @@ namespace ScheduleReport
         {
             AutoResetEvent autoEvent = (AutoResetEvent)stateInfo;
             RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Config.RegistryConfig, true);
-            if (1 == Convert.ToInt32(rk.GetValue("UpdateScheduled")))
+            // the page refreshes once it exists (the timer starts with the plug-in, before its page)
+            if (_PluginControl != null && 1 == Convert.ToInt32(rk.GetValue("UpdateScheduled")))
             {
                 _PluginControl.RefreshInfo();
                 rk.SetValue("UpdateScheduled", 0);
