@@ -22,6 +22,8 @@ namespace Tests
 				Assert.IsType<licensingInfo.licensingInfoPlugin>(((FrameworkPlugin)Ui.Node(form, "Licensing").Tag).Instance);
 				Assert.IsType<LNSSPlugIn.PlugInClass>(((FrameworkPlugin)Ui.Node(form, "Scan Report Application").Tag).Instance);
 				Assert.Equal("Tools", form.Menu.MenuItems[0].Text.Replace("&", ""));
+				form.Menu.MenuItems[0].MenuItems[0].PerformClick();
+				Assert.Equal("Licensing", form.toolsTree.SelectedNode.Text);
 			}
 		}
 

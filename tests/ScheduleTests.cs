@@ -53,6 +53,18 @@ namespace Tests
 
 				list.Items[0].Checked = true;
 				Assert.Contains("enabled=\"true\"", Data("toolcfg_scheduler.xml"));
+
+				list.Items[0].Selected = true;
+				Ui.Answer(() => typeof(ScheduleReportForm).GetMethod("listReports_DoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(Ui.Find<ScheduleReportForm>(form), new object[] { list, EventArgs.Empty }), page =>
+				{
+					Assert.Equal("Weekly scans", Ui.Field<TextBox>(page, "textBoxDescription").Text);
+					Ui.Field<TextBox>(page, "textBoxDescription").Text = "Monday scans";
+					Ui.Field<Button>(page, "buttonOk").PerformClick();
+				});
+				Assert.Contains("description=\"Monday scans\"", Data("toolcfg_scheduler.xml"));
+				Assert.Contains("enabled=\"true\"", Data("toolcfg_scheduler.xml"));
+				Assert.Equal("Monday scans", list.Items[0].SubItems[1].Text);
 			}
 		}
 
