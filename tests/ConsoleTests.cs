@@ -38,6 +38,17 @@ namespace Tests
 				Assert.NotNull(Ui.Find<licensingInfo.licensingInfoPluginControl>(form));
 				ToolBar toolBar = form.Controls.OfType<ToolBar>().Single();
 				Assert.Equal(new[] { "License Product..." }, toolBar.Buttons.Cast<ToolBarButton>().Select(b => b.Text));
+				Assert.NotEqual(0, Ui.Ink(toolBar));
+				System.Drawing.Rectangle place = toolBar.Buttons[0].Rectangle;
+
+				// a node whose plug-in gives no buttons: the bar shows none, and a click where one was runs nothing
+				form.toolsTree.SelectedNode = Ui.Node(form, "Scheduled Reports");
+				Ui.Pump();
+				Assert.Equal(0, Ui.Ink(toolBar));
+				string opened = null;
+				try { Ui.Answer(() => Ui.Click(toolBar, place.X + place.Width / 2, place.Y + place.Height / 2), box => { opened = box.Text; box.Close(); }); }
+				catch (System.InvalidOperationException) { } // no box was opened
+				Assert.Null(opened);
 			}
 		}
 

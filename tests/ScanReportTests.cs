@@ -112,6 +112,39 @@ namespace Tests
 			Assert.DoesNotContain("filterPlugInrepPlugInScansOld", File.ReadAllText(Path.Combine(Ui.Out, "data/Plug-ins/LNSS/pluginLNSSData.xml")));
 		}
 
+		[Fact]
+		public void TheScanPickedInTheSortedScanListIsTheOneSaved()
+		{
+			string xml = File.ReadAllText(Path.Combine(Ui.Out, "data/Plug-ins/LNSS/pluginLNSSData.xml"));
+			File.WriteAllText(Path.Combine(Ui.Out, "data/Plug-ins/LNSS/pluginLNSSData.xml"), new System.Text.RegularExpressions.Regex("<Filters />").Replace(xml,
+				"<Filters><filter id=\"filterPlugInrepPlugInScansPicked\" name=\"Picked\" visible=\"1\"><tabGeneral><queries /></tabGeneral>" +
+				"<tabPeriod selectedType=\"4\" /><tabScanSelection useLastScan=\"False\" scanSession=\"\" />" +
+				"<tabScanFilterItems><queries><query value=\"insShowTableHeader\" /></queries></tabScanFilterItems></filter></Filters>", 1));
+			using (mainForm form = Ui.StartConsole())
+			{
+				form.toolsTree.SelectedNode = Ui.Node(form, "Picked");
+				Ui.Pump();
+				IPlugin plugin = ((FrameworkPlugin)form.toolsTree.SelectedNode.Tag).Instance;
+				string shown = null;
+				Ui.Answer(() => plugin.ToolbarActions.Find("Properties").DoAction(), page =>
+				{
+					TabScanSelection tab = Ui.Find<TabScanSelection>(page);
+					ListView scans = Ui.Find<ListView>(tab);
+					((TabControl)tab.Parent.Parent).SelectedTab = (TabPage)tab.Parent;
+					Ui.Pump();
+					foreach (int column in new[] { 0, 2 }) // the Target header, then the Date header
+						typeof(TabScanSelection).GetMethod("listViewScans_ColumnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+							.Invoke(tab, new object[] { scans, new ColumnClickEventArgs(column) });
+					scans.Items.Cast<ListViewItem>().Single(i => i.Text == "mailserver" && i.SubItems[1].Text == "Quick scan").Selected = true;
+					Ui.Field<Button>(page, "buttonApply").PerformClick(); // saves, and loads the sorted list again
+					shown = scans.Items.Count + " " + scans.SelectedItems[0].Text + " " + scans.SelectedItems[0].SubItems[1].Text;
+					Ui.Field<Button>(page, "buttonOk").PerformClick();
+				});
+				Assert.Equal("6 mailserver Quick scan", shown);
+			}
+			Assert.Contains("scanSession=\"S-0005\"", File.ReadAllText(Path.Combine(Ui.Out, "data/Plug-ins/LNSS/pluginLNSSData.xml")));
+		}
+
 		static Filter Tabs(string xml)
 		{
 			XmlDocument doc = new XmlDocument();

@@ -89,6 +89,7 @@ namespace Tests
 		public static void Answer(Action opens, params Action<Form>[] steps)
 		{
 			int next = 0;
+			Exception failed = null;
 			Timer timer = new Timer();
 			timer.Interval = 300;
 			timer.Tick += delegate
@@ -98,13 +99,39 @@ namespace Tests
 					return;
 				Action<Form> step = steps[next++];
 				// run outside the tick: a step that opens a box waits in it, and the timer must tick on
-				top.BeginInvoke((MethodInvoker)delegate { step(top); });
+				// a step that fails closes its box, so that the test fails instead of waiting
+				top.BeginInvoke((MethodInvoker)delegate { try { step(top); } catch (Exception e) { failed = e; top.Close(); } });
 			};
 			timer.Start();
 			try { opens(); }
 			finally { timer.Stop(); }
+			if (failed != null)
+				throw new InvalidOperationException("answer " + next + " failed", failed);
 			if (next < steps.Length)
 				throw new InvalidOperationException("only " + next + " of " + steps.Length + " answers were given");
+		}
+
+		/// <summary>The dark pixels (text, icons) of what the control paints.</summary>
+		public static int Ink(Control control)
+		{
+			using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(control.Width, control.Height))
+			{
+				control.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, control.Width, control.Height));
+				int ink = 0;
+				for (int x = 0; x < bitmap.Width; x++)
+					for (int y = 0; y < bitmap.Height; y++)
+						if (bitmap.GetPixel(x, y).GetBrightness() < 0.3)
+							ink++;
+				return ink;
+			}
+		}
+
+		/// <summary>A left click at the point, as the control's mouse handling takes it.</summary>
+		public static void Click(Control control, int x, int y)
+		{
+			MouseEventArgs args = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+			foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+				typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { args });
 		}
 
 		public static T Field<T>(object o, string name)

@@ -279,7 +279,9 @@ namespace Framework
 		#region Tool bar and menus from actions
 		private void BuildToolbar(FrameworkPlugin pie)
 		{
-			toolBarMain.Buttons.Clear();
+			// one by one: under Mono, Buttons.Clear() leaves the painted, clickable buttons as they were
+			while (toolBarMain.Buttons.Count > 0)
+				toolBarMain.Buttons.RemoveAt(0);
 			imageListToolbar.Images.Clear();
 			ActionsCollection actions = pie == null || pie.Instance == null ? null : pie.Instance.ToolbarActions;
 			if (actions == null)

@@ -95,7 +95,7 @@ namespace LNSSPlugIn
 
             if (listViewScans.SelectedItems.Count == 1)
             {
-                ScanItem scanitem = (ScanItem)m_arrayConditions[listViewScans.SelectedIndices[0]];
+                ScanItem scanitem = (ScanItem)listViewScans.SelectedItems[0].Tag;
 
                 p_filter.SetProperty("scanSession", true, scanitem.strScanId);
             }
@@ -155,10 +155,13 @@ namespace LNSSPlugIn
                     else
                         scanitem.bCompleted = false;
 
-                    ListViewItem item = listViewScans.Items.Add(scanitem.strScanTarget, 0);
+                    // added whole, with its scan: a sorted list places (and compares) it as it is added
+                    ListViewItem item = new ListViewItem(scanitem.strScanTarget, 0);
                     item.SubItems.Add(scanitem.strProfile);
                     item.SubItems.Add(scanitem.dtScanDate.ToString());
                     item.SubItems.Add(scanitem.bCompleted.ToString());
+                    item.Tag = scanitem;
+                    listViewScans.Items.Add(item);
 
                     m_arrayConditions.Add(scanitem);
 
@@ -201,9 +204,9 @@ namespace LNSSPlugIn
             *********/
             if (m_arrayConditions != null)
             {
-                for (int i = 0; i < m_arrayConditions.Count; i++)
+                for (int i = 0; i < listViewScans.Items.Count; i++)
                 {
-                    if (((ScanItem)m_arrayConditions[i]).strScanId.Equals(strScanSession))
+                    if (((ScanItem)listViewScans.Items[i].Tag).strScanId.Equals(strScanSession))
                     {
                         listViewScans.Items[i].Selected = true;
                         break;
