@@ -81,7 +81,7 @@ namespace Tests
 			{
 				IFramework comm = ((FrameworkPlugin)form.toolsTree.Nodes[0].Tag).Instance.Framework;
 				Recorder recorder = new Recorder();
-				comm.AddSubnodes(recorder, "mainPluginGeneral", "Recorded", "recorded", null, null);
+				comm.AddSubnodes(recorder, "general", "Recorded", "recorded", null, null);
 
 				Assert.Equal(7, comm.SendRequest(null, "recorded", "Ping", false, "a"));
 				Assert.Equal("Ping a", recorder.Last);

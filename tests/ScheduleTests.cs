@@ -32,19 +32,31 @@ namespace Tests
 			return (ScheduleReport.ScheduleReport)((FrameworkPlugin)form.toolsTree.SelectedNode.Tag).Instance;
 		}
 
+		// a double-click on the first report's description, as Mono's list view takes it from the mouse
+		static void DoubleClick(ListView list)
+		{
+			Control rows = Ui.Field<Control>(list, "item_control");
+			System.Drawing.Point at = rows.PointToClient(list.PointToScreen(new System.Drawing.Point(list.Items[0].Bounds.X + 250, list.Items[0].Bounds.Y + 5)));
+			Ui.Click(rows, at.X, at.Y);
+			Ui.Click(rows, at.X, at.Y, 2);
+		}
+
 		[Fact]
 		public void ANewScheduledReportIsSavedWithItsFilterAndListed()
 		{
 			using (mainForm form = Ui.StartConsole())
 			{
 				ScheduleReport.ScheduleReport scheduler = Scheduler(form);
+				string[] applications = null;
 				Ui.Answer(() => scheduler.EventOnAction_NewScheduledReport(null), page =>
 				{
-					Ui.Field<ComboBox>(page, "comboApplication").SelectedIndex = 1;
+					applications = Ui.Field<ComboBox>(page, "comboApplication").Items.Cast<string>().ToArray();
+					Ui.Field<ComboBox>(page, "comboApplication").SelectedIndex = 0;
 					Ui.Field<TextBox>(page, "textBoxDescription").Text = "Weekly scans";
 					Ui.Field<Button>(page, "buttonOk").PerformClick();
 				});
 
+				Assert.Equal(new[] { "Scan Reports" }, applications); // report applications only
 				Assert.Contains("reportid=\"repPlugInScans\"", Data("toolcfg_scheduler.xml"));
 				Assert.Contains("description=\"Weekly scans\"", Data("toolcfg_scheduler.xml"));
 				Assert.Contains("filterPlugInrepPlugInScanssched0", Data("Plug-ins/LNSS/pluginLNSSData.xml"));
@@ -54,9 +66,7 @@ namespace Tests
 				list.Items[0].Checked = true;
 				Assert.Contains("enabled=\"true\"", Data("toolcfg_scheduler.xml"));
 
-				list.Items[0].Selected = true;
-				Ui.Answer(() => typeof(ScheduleReportForm).GetMethod("listReports_DoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-					.Invoke(Ui.Find<ScheduleReportForm>(form), new object[] { list, EventArgs.Empty }), page =>
+				Ui.Answer(() => DoubleClick(list), page =>
 				{
 					Assert.Equal("Weekly scans", Ui.Field<TextBox>(page, "textBoxDescription").Text);
 					Ui.Field<TextBox>(page, "textBoxDescription").Text = "Monday scans";
@@ -65,6 +75,22 @@ namespace Tests
 				Assert.Contains("description=\"Monday scans\"", Data("toolcfg_scheduler.xml"));
 				Assert.Contains("enabled=\"true\"", Data("toolcfg_scheduler.xml"));
 				Assert.Equal("Monday scans", list.Items[0].SubItems[1].Text);
+			}
+		}
+
+		[Fact]
+		public void DoubleClickingAReportToEditItLeavesItsEnabledStateAsItWas()
+		{
+			File.WriteAllText(Path.Combine(Ui.Out, "data/toolcfg_scheduler.xml"), Data("toolcfg_scheduler.xml").Replace("<Reports />",
+				"<Reports><report id=\"sched0\" enabled=\"true\" applicationid=\"mainPluginLNSS\" reportname=\"Scans\" description=\"Daily\" /></Reports>"));
+			using (mainForm form = Ui.StartConsole())
+			{
+				Scheduler(form);
+				ListView list = Ui.Find<ListView>(Ui.Find<ScheduleReportForm>(form));
+				Ui.Answer(() => DoubleClick(list), page => Ui.Field<Button>(page, "buttonCancel").PerformClick());
+
+				Assert.True(list.Items[0].Checked);
+				Assert.Contains("enabled=\"true\"", Data("toolcfg_scheduler.xml"));
 			}
 		}
 
@@ -80,7 +106,7 @@ namespace Tests
 					box => { refusal = box.Text; box.Close(); },
 					page =>
 					{
-						Ui.Field<ComboBox>(page, "comboApplication").SelectedIndex = 1;
+						Ui.Field<ComboBox>(page, "comboApplication").SelectedIndex = 0;
 						Ui.Field<Button>(page, "buttonProperties").PerformClick();
 					},
 					filterPage => Ui.All<Button>(filterPage).First(b => b.Text == "Cancel").PerformClick(),

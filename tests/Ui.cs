@@ -126,10 +126,10 @@ namespace Tests
 			}
 		}
 
-		/// <summary>A left click at the point, as the control's mouse handling takes it.</summary>
-		public static void Click(Control control, int x, int y)
+		/// <summary>A left click (the second of a double-click: clicks 2) at the point, as the control's mouse handling takes it.</summary>
+		public static void Click(Control control, int x, int y, int clicks = 1)
 		{
-			MouseEventArgs args = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+			MouseEventArgs args = new MouseEventArgs(MouseButtons.Left, clicks, x, y, 0);
 			foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
 				typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, new object[] { args });
 		}

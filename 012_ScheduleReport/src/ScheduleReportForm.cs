@@ -148,6 +148,8 @@ namespace ScheduleReport
 		{
 			if (listReports.SelectedItems.Count != 1)
 				return;
+			// the list view ticks or unticks a double-clicked item: opening it to edit leaves it as it was
+			listReports.SelectedItems[0].Checked = !listReports.SelectedItems[0].Checked;
 			m_strEditedReportId = (string)listReports.SelectedItems[0].Tag;
 			ScheduledPropertyPage page = new ScheduledPropertyPage(m_strEditedReportId, m_schedReport);
 			if (page.ShowDialog() == DialogResult.OK)
