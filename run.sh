@@ -52,7 +52,7 @@ case "${1:-test}" in
 		dotnet build ReportConsole.sln -nologo -v q
 		seed_registry
 		cd "$out"
-		mono SchedulerHost.exe
+		if [ -n "${DISPLAY:-}" ]; then mono SchedulerHost.exe; else xvfb-run -a mono SchedulerHost.exe; fi
 		;;
 	*)
 		echo "usage: $0 test|start|schedule" >&2; exit 2 ;;

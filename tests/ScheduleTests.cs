@@ -150,22 +150,27 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheHostGeneratesADueReportIntoItsFolderMailsItAndRemovesAOneTimeReport()
+		public void TheHostGeneratesEachDueReportFromItsOwnSettingsAndRemovesOnlyTheOneTimeOne()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()), once = folder + "-once";
 			TcpListener smtp = new TcpListener(IPAddress.Loopback, 0);
 			smtp.Start();
-			string mail = null;
-			Thread server = new Thread(() => mail = ServeOneMail(smtp));
+			StringBuilder seen = new StringBuilder();
+			Thread server = new Thread(() => { try { ServeMails(smtp, 2, seen); } catch (SocketException) { } }); // a mail short: stopped below
+
 			server.Start();
 
+			string email = "<email isUsed=\"1\" to=\"audit@localhost\" cc=\"\" from=\"reporter@localhost\" server=\"127.0.0.1\" port=\"" + ((IPEndPoint)smtp.LocalEndpoint).Port + "\" username=\"\" password=\"\" isSMTP=\"0\" format=\"0\" />";
 			File.WriteAllText(Path.Combine(Ui.Out, "data/toolcfg_scheduler.xml"), Data("toolcfg_scheduler.xml").Replace("<Reports />",
-				"<Reports><report id=\"sched0\" enabled=\"true\" applicationid=\"mainPluginLNSS\" categoryid=\"appPlugInLNSS\" reportid=\"repPlugInScans\" reportname=\"Scans\" onetime=\"1\" every=\"0\" cuantum=\"1\" unit=\"1\" date=\"12/10/2025 12:00:00 PM\">" +
-				"<email isUsed=\"1\" to=\"audit@localhost\" cc=\"\" from=\"reporter@localhost\" server=\"127.0.0.1\" port=\"" + ((IPEndPoint)smtp.LocalEndpoint).Port + "\" username=\"\" password=\"\" isSMTP=\"0\" format=\"0\" />" +
-				"<folder isUsed=\"1\" folder=\"" + folder + "\" format=\"1\" /></report></Reports>"));
-			File.WriteAllText(Path.Combine(Ui.Out, "data/Plug-ins/LNSS/pluginLNSSData.xml"), new System.Text.RegularExpressions.Regex("<Filters />").Replace(Data("Plug-ins/LNSS/pluginLNSSData.xml"),
-				"<Filters><filter id=\"filterPlugInrepPlugInScanssched0\" name=\"sched0\" visible=\"0\"><tabGeneral><queries><query name=\"Scan profile\" stringcondition=\"is\" operator=\"\">Full scan</query></queries></tabGeneral>" +
-				"<tabPeriod selectedType=\"3\" rangeFirst=\"12/01/2025 12:00:00 AM\" rangeLast=\"12/31/2025 11:59:00 PM\" /><tabScanSelection useLastScan=\"False\" /></filter></Filters>", 1));
+				"<Reports><report id=\"sched0\" enabled=\"true\" applicationid=\"mainPluginLNSS\" categoryid=\"appPlugInLNSS\" reportid=\"repPlugInScans\" reportname=\"Scans\" onetime=\"0\" every=\"1\" cuantum=\"1\" unit=\"2\" date=\"12/10/2025 12:00:00 PM\">" +
+				email + "<folder isUsed=\"1\" folder=\"" + folder + "\" format=\"1\" /></report>" +
+				"<report id=\"sched1\" enabled=\"true\" applicationid=\"mainPluginLNSS\" categoryid=\"appPlugInLNSS\" reportid=\"repPlugInTargets\" reportname=\"Finished scans per target\" onetime=\"1\" every=\"0\" cuantum=\"1\" unit=\"1\" date=\"12/11/2025 12:00:00 PM\">" +
+				email + "<folder isUsed=\"1\" folder=\"" + once + "\" format=\"1\" /></report></Reports>"));
+			string period = "<tabPeriod selectedType=\"3\" rangeFirst=\"12/01/2025 12:00:00 AM\" rangeLast=\"12/31/2025 11:59:00 PM\" /><tabScanSelection useLastScan=\"False\" /></filter></Filters>";
+			System.Text.RegularExpressions.Regex filters = new System.Text.RegularExpressions.Regex("<Filters />");
+			File.WriteAllText(Path.Combine(Ui.Out, "data/Plug-ins/LNSS/pluginLNSSData.xml"), filters.Replace(filters.Replace(Data("Plug-ins/LNSS/pluginLNSSData.xml"),
+				"<Filters><filter id=\"filterPlugInrepPlugInScanssched0\" name=\"sched0\" visible=\"0\"><tabGeneral><queries><query name=\"Scan profile\" stringcondition=\"is\" operator=\"\">Full scan</query></queries></tabGeneral>" + period, 1),
+				"<Filters><filter id=\"filterPlugInrepPlugInTargetssched1\" name=\"sched1\" visible=\"0\"><tabGeneral><queries /></tabGeneral>" + period, 1));
 
 			ProcessStartInfo host = new ProcessStartInfo("mono", "SchedulerHost.exe");
 			host.WorkingDirectory = Ui.Out;
@@ -173,20 +178,34 @@ namespace Tests
 			Assert.True(Process.Start(host).WaitForExit(120000));
 			server.Join(10000);
 			smtp.Stop();
+			server.Join();
+			string mail = seen.ToString();
 
-			string export = File.ReadAllText(Directory.GetFiles(folder, "Scans_*.xls").Single());
-			Assert.Equal(new[] { "S-0001", "S-0002", "S-0006" }, export.Split('\n').Skip(2).Where(l => l.Length > 0).Select(l => l.Split('\t')[0]));
+			Assert.Equal(new[] { "S-0001", "S-0002", "S-0006" }, Rows(Directory.GetFiles(folder, "Scans_*.xls").Single()));
+			Assert.Equal(new[] { "192.168.10.5", "fileserver", "mailserver" }, Rows(Directory.GetFiles(once, "Finished_scans_per_target_*.xls").Single()));
 			Assert.Contains("RCPT TO: <audit@localhost>", mail);
 			Assert.Contains("Scans_", mail);
+			Assert.Contains("Finished_scans_per_target_", mail);
 			Assert.Contains(Convert.ToBase64String(Encoding.UTF8.GetBytes("Scans\n")).Substring(0, 6), mail);
-			Assert.DoesNotContain("sched0", Data("toolcfg_scheduler.xml"));
-			Assert.DoesNotContain("sched0", Data("Plug-ins/LNSS/pluginLNSSData.xml"));
+			Assert.DoesNotContain("sched1", Data("toolcfg_scheduler.xml"));
+			Assert.DoesNotContain("sched1", Data("Plug-ins/LNSS/pluginLNSSData.xml"));
+			Assert.Contains("filterPlugInrepPlugInScanssched0", Data("Plug-ins/LNSS/pluginLNSSData.xml"));
+			COMLink.COMLink link = new COMLink.COMLink();
+			Assert.Equal("sched0", link.MoveFirstScheduledScan());
+			Assert.True(link.GetDateValue("date") > DateTime.Now.ToOADate());
+			Assert.Null(link.MoveNextScheduledScan());
 		}
 
-		// a minimal SMTP server on 127.0.0.1 that takes one mail
-		static string ServeOneMail(TcpListener listener)
+		// the first column of an exported report's rows
+		static string[] Rows(string export)
 		{
-			StringBuilder seen = new StringBuilder();
+			return File.ReadAllText(export).Split('\n').Skip(2).Where(l => l.Length > 0).Select(l => l.Split('\t')[0]).ToArray();
+		}
+
+		// a minimal SMTP server on 127.0.0.1 that takes the given number of mails
+		static void ServeMails(TcpListener listener, int count, StringBuilder seen)
+		{
+			for (int i = 0; i < count; i++)
 			using (TcpClient client = listener.AcceptTcpClient())
 			using (StreamReader reader = new StreamReader(client.GetStream()))
 			using (StreamWriter writer = new StreamWriter(client.GetStream()))
@@ -208,7 +227,6 @@ namespace Tests
 					else writer.Write("250 OK\r\n");
 				}
 			}
-			return seen.ToString();
 		}
 
 		[Fact]

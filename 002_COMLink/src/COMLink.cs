@@ -26,6 +26,7 @@ namespace COMLink
 			ThreadClass threadClass = new ThreadClass(p_strApp, p_strCategory, p_strReport, m_schedSettings, this);
 			System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(threadClass.DoThread));
 			thread.Start();
+			thread.Join(); // one generation at a time: they share the settings' cursor, and Windows Forms is not for two threads
 		}
 
 		private void RemoveReport(string p_strApp, string p_strCategory, string p_strReport)

@@ -1,6 +1,6 @@
 // An example of the scheduler service's part (the service is another program): it walks the
-// scheduled reports through COMLink, has each enabled one whose date has come generated, moves a
-// recurring report's date on by its cuantum and unit, and saves. Run it from the output folder.
+// scheduled reports through COMLink, moves each enabled, due recurring report's date on by its
+// cuantum and unit, saves, and then has each of the due reports generated. Run it from the output folder.
 using System;
 
 namespace SchedulerHost
@@ -11,6 +11,7 @@ namespace SchedulerHost
 		{
 			COMLink.ICOMLink link = new COMLink.COMLink();
 			double now = DateTime.Now.ToOADate();
+			System.Collections.Generic.List<string[]> due = new System.Collections.Generic.List<string[]>();
 			for (string id = link.MoveFirstScheduledScan(); id != null; id = link.MoveNextScheduledScan())
 			{
 				double date = link.GetDateValue("date");
@@ -25,10 +26,15 @@ namespace SchedulerHost
 						date += step;
 					link.SetDateValue("date", date);
 				}
-				Console.WriteLine("generating " + id);
-				link.SendMessage("GenerateReport", application, category, id);
+				due.Add(new[] { application, category, id });
 			}
+			// the walk is done before the generation, which moves the same cursor and removes one-time reports
 			link.SaveSettings();
+			foreach (string[] report in due)
+			{
+				Console.WriteLine("generating " + report[2]);
+				link.SendMessage("GenerateReport", report[0], report[1], report[2]);
+			}
 		}
 	}
 }
