@@ -282,6 +282,20 @@ namespace Tests
 			reports.CreateScheduledReportNode();
 			Assert.Equal("sched0", reports.GetProperty("id"));
 			Assert.Equal(3, reports.ChildReportsCount);
+
+			reports.SetEncryptProperty("password", "s3cret");
+			Assert.DoesNotContain("s3cret", doc.OuterXml);
+			Assert.Equal("s3cret", reports.GetEncryptProperty("password"));
+
+			// one framework object gives each section, and the file it is pointed at again
+			File.WriteAllText(Path.Combine(Ui.Out, "data/toolcfg_scheduler.xml"), Data("toolcfg_scheduler.xml").Replace("<Reports />", "<Reports><report id=\"sched0\" /></Reports>"));
+			reporterCRMI.Framework fx = new reporterCRMI.Framework();
+			fx.SetXMLFileName(SchedFile);
+			Assert.Equal(0, fx.ScheduleSettings.ChildReportsCount);
+			Assert.Equal(1, fx.ScheduleReports.ChildReportsCount);
+			Ui.RestoreData();
+			fx.SetXMLFileName(SchedFile);
+			Assert.Equal(0, fx.ScheduleReports.ChildReportsCount);
 		}
 
 		[Fact]

@@ -35,9 +35,11 @@ namespace reporterCRMI
                     Debug = true;
                 else
                     Debug = false;
+                reg.Close();
 
                 reg = Registry.LocalMachine.OpenSubKey(RegistryHome);
                 Build = reg.GetValue("Build").ToString();
+                reg.Close();
                 
 
                 GeneralFolder = DataFolder + @"\General";

@@ -17,6 +17,7 @@ namespace reporterCRMI
         protected FilterFramework m_lnssData = null;
         protected FilterQuery m_lnssFilterQuery = null;
         protected ScheduleSettings m_scheduleSettings = null;
+        protected ScheduleSettings m_scheduleReports = null;
 
 		public FxTool MainTool
 		{
@@ -59,12 +60,12 @@ namespace reporterCRMI
 		{
 			get
 			{
-				if ( m_scheduleSettings == null)
+				if ( m_scheduleReports == null)
 				{
 					XmlNode node = doc.SelectSingleNode("Configuration/Reports");
-					m_scheduleSettings = new ScheduleSettings(node, doc);
+					m_scheduleReports = new ScheduleSettings(node, doc);
 				}
-				return m_scheduleSettings;
+				return m_scheduleReports;
 			}
 		}
 
@@ -109,6 +110,9 @@ namespace reporterCRMI
             mainMenu = null;
             mainTool = null;
             m_lnssData = null;
+            m_lnssFilterQuery = null;
+            m_scheduleSettings = null;
+            m_scheduleReports = null;
             try
             {
                 frameFile = Config.DataFolder + frameFile;

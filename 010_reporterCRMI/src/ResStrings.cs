@@ -32,7 +32,7 @@ namespace reporterCRMI
         public string GetString(string id)
         {
             string stringFilter = "string[@id=\"" + id + "\"]";
-            XmlNode res = moduleNode.SelectSingleNode(stringFilter);
+            XmlNode res = moduleNode == null ? null : moduleNode.SelectSingleNode(stringFilter);
             if (res == null)
             {
                 // Try with general

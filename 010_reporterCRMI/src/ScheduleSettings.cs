@@ -238,12 +238,7 @@ namespace reporterCRMI
 				if (node == null)
 					return "";
 
-				byte[] key;
-				byte[] IV;
-
-				key =  new byte[]{ 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08};
-				IV = new byte[]{ 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00};
-				val = Decrypt(node.InnerText, key, IV);
+				val = Decrypt(node.InnerText, m_desKey, m_desIV);
 
 				return val;
 			}
@@ -254,11 +249,13 @@ namespace reporterCRMI
 			return val;
 		}
 
+		protected static readonly byte[] m_desKey = { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08};
+		protected static readonly byte[] m_desIV = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00};
+
 		private string Decrypt(string p_strValue, byte[] param1, byte[] param2)
 		{
-			MemoryStream ms = new MemoryStream();
-			System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
-			ms.Write(encoding.GetBytes(p_strValue), 0, p_strValue.Length);
+			MemoryStream ms = new MemoryStream(Convert.FromBase64String(p_strValue));
+			System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
 
 			System.Security.Cryptography.DES tr_DES = new System.Security.Cryptography.DESCryptoServiceProvider();
 			System.Security.Cryptography.ICryptoTransform decrypter = tr_DES.CreateDecryptor(param1, param2);
@@ -266,14 +263,27 @@ namespace reporterCRMI
 			CryptoStream DesStream = 
 				new CryptoStream(ms, decrypter, CryptoStreamMode.Read);
 
-			string val = DesStream.ToString();
+			string val = new StreamReader(DesStream, encoding).ReadToEnd();
 
 			DesStream.Close();     
 
 			return val;
 		}
 
-		// sets the value inside the current selected node
+		private string Encrypt(string p_strValue, byte[] param1, byte[] param2)
+		{
+			MemoryStream ms = new MemoryStream();
+			byte[] bytes = new System.Text.UTF8Encoding().GetBytes(p_strValue);
+
+			System.Security.Cryptography.DES tr_DES = new System.Security.Cryptography.DESCryptoServiceProvider();
+			CryptoStream DesStream = new CryptoStream(ms, tr_DES.CreateEncryptor(param1, param2), CryptoStreamMode.Write);
+			DesStream.Write(bytes, 0, bytes.Length);
+			DesStream.Close();
+
+			return Convert.ToBase64String(ms.ToArray());
+		}
+
+		// encrypts the value using DES algorithm and sets it inside the current selected node
 		public void SetEncryptProperty(string p_strProperty, string p_strValue)
 		{	
 			try
@@ -288,7 +298,7 @@ namespace reporterCRMI
 					this.m_xmlCurrentNode.Attributes.Append(regAttrib);
 				}
 
-				regAttrib.Value = p_strValue;
+				regAttrib.Value = Encrypt(p_strValue, m_desKey, m_desIV);
 						
 				return ;
 			}
