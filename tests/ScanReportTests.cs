@@ -45,6 +45,13 @@ namespace Tests
 		[Fact]
 		public void GeneratingAReportShowsTheRowsItsSqlReads()
 		{
+			// a report with no filter of its own is generated from its SQL alone
+			string data = Path.Combine(Ui.Out, "data/Plug-ins/LNSS/pluginLNSSData.xml");
+			XmlDocument doc = new XmlDocument();
+			doc.Load(data);
+			XmlNode own = doc.SelectSingleNode("//filter[@id='repPlugInTargets']");
+			own.ParentNode.RemoveChild(own);
+			doc.Save(data);
 			using (mainForm form = Ui.StartConsole())
 			{
 				string heading;

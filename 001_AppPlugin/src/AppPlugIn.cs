@@ -542,7 +542,7 @@ namespace AppPlugin
 						string paramViewFilter;
 						string paramAC;
 
-						if(platformParams.Length > 0 && platformParams[0] != null)
+						if(platformParams != null && platformParams.Length > 0 && platformParams[0] != null)
 						{
 							paramAC = platformParams[0].ToString();
 							paramViewFilter = Getaccessstring(GetSQLTemplateString(p_strReportID), 
@@ -743,6 +743,7 @@ namespace AppPlugin
 
 
                 ppage.ShowDialog();
+                ppage.Dispose();
             }
             catch(Exception exc)
             {
@@ -756,6 +757,7 @@ namespace AppPlugin
             {
                 PropertyPage ppage = CreateNewFilterDialog(null);
                 ppage.ShowDialog();
+                ppage.Dispose();
             }
             catch(Exception exc)
             {
