@@ -172,10 +172,7 @@ namespace Tests
 				"<Filters><filter id=\"filterPlugInrepPlugInScanssched0\" name=\"sched0\" visible=\"0\"><tabGeneral><queries><query name=\"Scan profile\" stringcondition=\"is\" operator=\"\">Full scan</query></queries></tabGeneral>" + period, 1),
 				"<Filters><filter id=\"filterPlugInrepPlugInTargetssched1\" name=\"sched1\" visible=\"0\"><tabGeneral><queries /></tabGeneral>" + period, 1));
 
-			ProcessStartInfo host = new ProcessStartInfo("mono", "SchedulerHost.exe");
-			host.WorkingDirectory = Ui.Out;
-			host.UseShellExecute = false;
-			Assert.True(Process.Start(host).WaitForExit(120000));
+			RunHost();
 			server.Join(10000);
 			smtp.Stop();
 			server.Join();
@@ -194,6 +191,20 @@ namespace Tests
 			Assert.Equal("sched0", link.MoveFirstScheduledScan());
 			Assert.True(link.GetDateValue("date") > DateTime.Now.ToOADate());
 			Assert.Null(link.MoveNextScheduledScan());
+		}
+
+		// runs the example scheduler service from the output folder; it ends on its own
+		static string RunHost()
+		{
+			ProcessStartInfo host = new ProcessStartInfo("mono", "SchedulerHost.exe");
+			host.WorkingDirectory = Ui.Out;
+			host.UseShellExecute = false;
+			host.RedirectStandardOutput = true;
+			Process run = Process.Start(host);
+			string output = run.StandardOutput.ReadToEnd();
+			Assert.True(run.WaitForExit(120000));
+			Assert.Equal(0, run.ExitCode);
+			return output;
 		}
 
 		// the first column of an exported report's rows
@@ -313,6 +324,13 @@ namespace Tests
 			Assert.Equal("sched1", link.MoveNextScheduledScan());
 			Assert.Equal(0, link.GetDateValue("date"));
 			Assert.Null(link.MoveNextScheduledScan());
+
+			// a report application whose file is missing is logged, and the service's process goes on to the next report
+			Ui.RestoreData();
+			string due = "enabled=\"true\" applicationid=\"mainPluginLNSS\" categoryid=\"appPlugInLNSS\" date=\"12/10/2025 12:00:00 PM\" /><report ";
+			File.WriteAllText(Path.Combine(Ui.Out, "data/toolcfg_scheduler.xml"), Data("toolcfg_scheduler.xml").Replace("<Reports />", "<Reports><report id=\"sched0\" " + due + "id=\"sched1\" " + due.Replace("<report ", "</Reports>")));
+			File.WriteAllText(Path.Combine(Ui.Out, "data/frameConfig.xml"), Data("frameConfig.xml").Replace("LNSSPlugIn.dll", "missing.dll"));
+			Assert.Contains("generating sched1", RunHost());
 		}
 	}
 }

@@ -41,7 +41,7 @@ namespace Tests
 		/// <summary>The data files that the tests change, as they ship.</summary>
 		public static void RestoreData()
 		{
-			foreach (string file in new[] { "Plug-ins/LNSS/pluginLNSSData.xml", "toolcfg_scheduler.xml", "toolcfg_licensing.xml" })
+			foreach (string file in new[] { "Plug-ins/LNSS/pluginLNSSData.xml", "toolcfg_scheduler.xml", "toolcfg_licensing.xml", "frameConfig.xml" })
 				File.Copy(Path.Combine(Out, "../006_Framework/data", file), Path.Combine(Out, "data", file), true);
 		}
 

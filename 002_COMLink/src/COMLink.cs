@@ -24,7 +24,12 @@ namespace COMLink
 		private void GenerateReport(string p_strApp, string p_strCategory, string p_strReport)
 		{
 			ThreadClass threadClass = new ThreadClass(p_strApp, p_strCategory, p_strReport, m_schedSettings, this);
-			System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(threadClass.DoThread));
+			System.Threading.Thread thread = new System.Threading.Thread(delegate()
+			{
+				// an exception left on this thread would end the service's process
+				try { threadClass.DoThread(); }
+				catch(Exception exc) { LANDETROLog.LogEntry(LANDETROLogType.file, "COMLink.GenerateReport - An exception has occured: {0}", exc.Message); }
+			});
 			thread.Start();
 			thread.Join(); // one generation at a time: they share the settings' cursor, and Windows Forms is not for two threads
 		}
@@ -72,6 +77,7 @@ namespace COMLink
 				key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Config.RegistryConfig, true);
 
 				key.SetValue("UpdateScheduled", 1);
+				key.Close();
 			}
 			catch(Exception)
 			{}
