@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GarreNo;
 using reporterCRMI;
 using Xunit;
@@ -28,7 +30,7 @@ namespace Tests
 
 			string[] lines = ReadShared(log);
 			Assert.Equal(Header, lines[0].TrimEnd());
-			Assert.Contains(lines, l => l.Contains(", 1, ") && l.Contains("warning, ") && l.EndsWith("warned " + marker));
+			Assert.Contains(lines, l => l.Contains(", 1, ") && l.Contains("warning, ") && l.EndsWith("LogTests.InitializeLoggingMakesTheLogWithItsHeaderAndLogEntryAddsALineOfItsLevel warned " + marker));
 			Assert.Contains(lines, l => l.Contains(", 0, ") && l.Contains("error, ") && l.EndsWith("failed " + marker));
 		}
 
@@ -44,6 +46,20 @@ namespace Tests
 			Assert.True(new FileInfo(log + ".bak").Length > 3000000);
 			Assert.Equal(Header + " ", ReadShared(log)[0]);
 			Assert.True(new FileInfo(log).Length < 3000000);
+
+			// a log past 3 MB at the start goes to .bak too, over the earlier .bak
+			foreach (TraceListener listener in Trace.Listeners.OfType<TextWriterTraceListener>().ToArray())
+			{
+				listener.Close();
+				Trace.Listeners.Remove(listener);
+			}
+			File.WriteAllText(log, Header + "\r\n" + new string('y', 3000001));
+			typeof(LANDETROLog).GetField("m_bInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			LANDETROLog.InitializeLogging();
+			LANDETROLog.LogEntry(LANDETROLogType.Info, "started again");
+			Assert.EndsWith(new string('y', 10), File.ReadAllText(log + ".bak"));
+			Assert.Equal(Header, ReadShared(log)[0]);
+			Assert.EndsWith("started again", ReadShared(log).Last(l => l.Length > 0));
 		}
 
 		static string[] ReadShared(string path)

@@ -120,6 +120,7 @@ namespace GarreNo
 						if(objFileInfo.Length > 3000000)
 						{
 							//Move the previous to bak file 
+							File.Delete(strNewLogFile+".bak");
 							File.Move(strNewLogFile,strNewLogFile+".bak");
 							//Create a new file and write the header
 							File.Create(strNewLogFile).Close();
@@ -239,7 +240,7 @@ namespace GarreNo
 				//Source
 				strLogMessage += Assembly.GetCallingAssembly().GetName().Name + ", ";
 				StackTrace stacktrace = new StackTrace();
-				strLogMessage += stacktrace.GetFrame(stacktrace.FrameCount - 1).GetMethod().ReflectedType.Name + "." + stacktrace.GetFrame(stacktrace.FrameCount - 1).GetMethod().Name + " " + string.Format(message, param);			
+				strLogMessage += stacktrace.GetFrame(1).GetMethod().ReflectedType.Name + "." + stacktrace.GetFrame(1).GetMethod().Name + " " + string.Format(message, param);			
 					
 				//Log entry
 				System.Diagnostics.Trace.WriteLine(strLogMessage);
@@ -286,7 +287,10 @@ namespace GarreNo
 				{
 					string LogFile = GetLogFileName();
 					Flush();
-					File.Copy(LogFile, LogFile + ".bak",true);
+					// this stream holds the file open for writing: the copy reads it with the same sharing
+					using (FileStream source = new FileStream(LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+					using (FileStream backup = new FileStream(LogFile + ".bak", FileMode.Create))
+						source.CopyTo(backup);
 					SetLength(0);
 					//Write the Column header into the new log file
 					base.Write(System.Text.Encoding.ASCII.GetBytes(LOG_FILE_TITLE), 0,  LOG_FILE_TITLE.Length);
