@@ -77,7 +77,6 @@ namespace COMLink
 				key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Config.RegistryConfig, true);
 
 				key.SetValue("UpdateScheduled", 1);
-				key.Close();
 			}
 			catch(Exception)
 			{}
