@@ -360,7 +360,8 @@ namespace EntityPluginScanFilters
 					}
 				}
 			}
-			MessageBox.Show(base.Parent,"You must have at least one section selected.","GalleRo",MessageBoxButtons.OK,MessageBoxIcon.Warning,MessageBoxDefaultButton.Button1);
+			if (!Silent)
+				MessageBox.Show(base.Parent,"You must have at least one section selected.","GalleRo",MessageBoxButtons.OK,MessageBoxIcon.Warning,MessageBoxDefaultButton.Button1);
 			return false;
 		}
 		public void LoadData(AppPlugin.AppPlugIn p_appPlugIn,reporterCRMI.Filter  p_filter) 
