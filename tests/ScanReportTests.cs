@@ -180,6 +180,31 @@ namespace Tests
 			Assert.Equal("((datepart(\"m\", [Scans].[CreatedOn]) = 12) AND (datepart(\"yyyy\", [Scans].[CreatedOn]) = 2025))", tab.GetDataParam(null, Tabs("<f><tabPeriod selectedType=\"2\" monthMonth=\"11\" monthYear=\"2025\" /></f>")));
 			Assert.Equal("(([Scans].[CreatedOn]>=46000) AND ([Scans].[CreatedOn]<=46001.5))", tab.GetDataParam(null, Tabs("<f><tabPeriod selectedType=\"3\" rangeFirst=\"12/09/2025 12:00:00 AM\" rangeLast=\"12/10/2025 12:00:00 PM\" /></f>")));
 			Assert.Null(tab.GetDataParam(null, Tabs("<f><tabPeriod selectedType=\"4\" /></f>")));
+
+			// a day number is written with a point whatever the regional settings
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				Assert.Equal("(([Scans].[CreatedOn]>=46000) AND ([Scans].[CreatedOn]<=46001.5))", tab.GetDataParam(null, Tabs("<f><tabPeriod selectedType=\"3\" rangeFirst=\"12/09/2025 12:00:00 AM\" rangeLast=\"12/10/2025 12:00:00 PM\" /></f>")));
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
+		public void TheConditionDialogGoesBackToTheChosenConditionWhenItsListLosesTheSelection()
+		{
+			using (LNSSFilterQuery dialog = new LNSSFilterQuery("Scan state", 1, "", "\\Plug-ins\\LNSS"))
+			{
+				dialog.Show();
+				Ui.Pump();
+				Assert.Equal("did not end", dialog.comboCondition.Text);
+				dialog.comboCondition.SelectedIndex = -1;
+				Assert.Equal("did not end", dialog.comboCondition.Text);
+			}
 		}
 
 		[Fact]
@@ -189,6 +214,17 @@ namespace Tests
 			Assert.Equal("([Scans].[Session]='S-0''2')", tab.GetDataParam(null, Tabs("<f><tabPeriod selectedType=\"4\" /><tabScanSelection useLastScan=\"False\" scanSession=\"S-0'2\" /></f>")));
 			Assert.Equal("([Scans].[Session]='S-0006')", tab.GetDataParam(null, Tabs("<f><tabPeriod selectedType=\"4\" /><tabScanSelection useLastScan=\"True\" scanSession=\"S-0001\" /></f>")));
 			Assert.Equal("", tab.GetDataParam(null, Tabs("<f><tabPeriod selectedType=\"3\" /><tabScanSelection useLastScan=\"True\" /></f>")));
+		}
+
+		[Fact]
+		public void ASilentCheckOfTheItemsTabRefusesNoItemsWithoutABox()
+		{
+			bool valid = true;
+			int boxes = 0;
+			try { Ui.Answer(() => valid = new EntityPluginScanFilters.UserControlItems().ValidateData(true), box => { boxes++; box.Close(); }); }
+			catch (InvalidOperationException) { } // no box was opened
+			Assert.False(valid);
+			Assert.Equal(0, boxes);
 		}
 
 		[Fact]

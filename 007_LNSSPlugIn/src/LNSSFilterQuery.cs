@@ -428,7 +428,7 @@ namespace LNSSPlugIn
 			}
 			else
 			{
-				comboCondition.SelectedIndex = m_nLastCondition;
+				comboCondition.SelectedIndex = m_nLastConditionIndex;
 			}
 			LoadConditionDescription();
 		}
@@ -587,7 +587,7 @@ namespace LNSSPlugIn
 		}
 		private void textValue_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
-			if(textValue.Text.Length >= 128)
+			if(textValue.Text.Length >= 128 && e.KeyChar != '\b')
 			{
 				LNSSFilterQuery.MessageBeep(int.MaxValue);
 				e.Handled = true;

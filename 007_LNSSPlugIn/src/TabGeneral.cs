@@ -532,6 +532,7 @@ namespace LNSSPlugIn
 				if(listConditions.Items.Count > 1)
 					EnableRadioConditions(true, true, false); //And as condition
 			}
+			pluginQuery.Dispose();
 		}
 
 		private void listConditions_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -594,6 +595,7 @@ namespace LNSSPlugIn
 					pluginQuery.textValue.Text);
 				OnChange();
 			}
+			pluginQuery.Dispose();
 		}
 
 		private void buttonRemove_Click(object sender, System.EventArgs e)

@@ -112,51 +112,51 @@ namespace LNSSPlugIn
 							case 0: //today
                                 if (bDB_ACCESS)
                                 {
-                                    sPeriod += "(int([Scans].[CreatedOn])=int(" + d.ToOADate().ToString() + "))";
+                                    sPeriod += "(int([Scans].[CreatedOn])=int(" + d.ToOADate().ToString(CultureInfo.InvariantCulture) + "))";
                                 }
                                 else
                                 {
-                                    sPeriod += "(floor(cast([Scans].[CreatedOn] as float))=floor(" + d.AddDays(-2d).ToOADate().ToString() + "))";
+                                    sPeriod += "(floor(cast([Scans].[CreatedOn] as float))=floor(" + d.AddDays(-2d).ToOADate().ToString(CultureInfo.InvariantCulture) + "))";
                                 }
                                 break;
 							case 1: //yesterday
                                 if (bDB_ACCESS)
                                 {
-                                    sPeriod += "(int([Scans].[CreatedOn])=int(" + d.AddDays(-1d).ToOADate().ToString() + "))";
+                                    sPeriod += "(int([Scans].[CreatedOn])=int(" + d.AddDays(-1d).ToOADate().ToString(CultureInfo.InvariantCulture) + "))";
                                 }
                                 else
                                 {
-                                    sPeriod += "(floor(cast([Scans].[CreatedOn] as float))=floor(" + d.AddDays(-3d).ToOADate().ToString() + "))";
+                                    sPeriod += "(floor(cast([Scans].[CreatedOn] as float))=floor(" + d.AddDays(-3d).ToOADate().ToString(CultureInfo.InvariantCulture) + "))";
                                 }
 								break;
 							case 2: //last 7 days
                                 if (bDB_ACCESS)
                                 {
-                                    sPeriod += "((int([Scans].[CreatedOn])>=int(" + d.AddDays(-6d).ToOADate().ToString() + ")) AND (int([Scans].[CreatedOn])<=int(" + d.ToOADate().ToString() + ")))";
+                                    sPeriod += "((int([Scans].[CreatedOn])>=int(" + d.AddDays(-6d).ToOADate().ToString(CultureInfo.InvariantCulture) + ")) AND (int([Scans].[CreatedOn])<=int(" + d.ToOADate().ToString(CultureInfo.InvariantCulture) + ")))";
                                 }
                                 else
                                 {
-                                    sPeriod += "((floor(cast([Scans].[CreatedOn] as float))>=floor(" + d.AddDays(-8d).ToOADate().ToString() + ")) AND (floor(cast([Scans].[CreatedOn] as float))<=floor(" + d.AddDays(-2d).ToOADate().ToString() + ")))";
+                                    sPeriod += "((floor(cast([Scans].[CreatedOn] as float))>=floor(" + d.AddDays(-8d).ToOADate().ToString(CultureInfo.InvariantCulture) + ")) AND (floor(cast([Scans].[CreatedOn] as float))<=floor(" + d.AddDays(-2d).ToOADate().ToString(CultureInfo.InvariantCulture) + ")))";
                                 }
 								break;
 							case 3: //this month
                                 if (bDB_ACCESS)
                                 {
-                                    sPeriod += "((datepart(\"m\", [Scans].[CreatedOn]) = datepart(\"m\", " + d.ToOADate().ToString() + ")) AND (datepart(\"yyyy\", [Scans].[CreatedOn]) = datepart(\"yyyy\", " + d.ToOADate().ToString() + ")))";
+                                    sPeriod += "((datepart(\"m\", [Scans].[CreatedOn]) = datepart(\"m\", " + d.ToOADate().ToString(CultureInfo.InvariantCulture) + ")) AND (datepart(\"yyyy\", [Scans].[CreatedOn]) = datepart(\"yyyy\", " + d.ToOADate().ToString(CultureInfo.InvariantCulture) + ")))";
                                 }
                                 else
                                 {
-                                    sPeriod += "((datepart(\"m\", [Scans].[CreatedOn]) = datepart(\"m\", " + d.AddDays(-2d).ToOADate().ToString() + ")) AND (datepart(\"yyyy\", [Scans].[CreatedOn]) = datepart(\"yyyy\", " + d.AddDays(-2d).ToOADate().ToString() + ")))";
+                                    sPeriod += "((datepart(\"m\", [Scans].[CreatedOn]) = datepart(\"m\", " + d.AddDays(-2d).ToOADate().ToString(CultureInfo.InvariantCulture) + ")) AND (datepart(\"yyyy\", [Scans].[CreatedOn]) = datepart(\"yyyy\", " + d.AddDays(-2d).ToOADate().ToString(CultureInfo.InvariantCulture) + ")))";
                                 }
 								break;
 							case 4: //last month
                                 if (bDB_ACCESS)
                                 {
-                                    sPeriod += "((datepart(\"m\", [Scans].[CreatedOn]) = datepart(\"m\", " + d.AddMonths(-1).ToOADate().ToString() + ")) AND (datepart(\"yyyy\", [Scans].[CreatedOn]) = datepart(\"yyyy\", " + d.AddMonths(-1).ToOADate().ToString() + ")))";
+                                    sPeriod += "((datepart(\"m\", [Scans].[CreatedOn]) = datepart(\"m\", " + d.AddMonths(-1).ToOADate().ToString(CultureInfo.InvariantCulture) + ")) AND (datepart(\"yyyy\", [Scans].[CreatedOn]) = datepart(\"yyyy\", " + d.AddMonths(-1).ToOADate().ToString(CultureInfo.InvariantCulture) + ")))";
                                 }
                                 else
                                 {
-                                    sPeriod += "((datepart(\"m\", [Scans].[CreatedOn]) = datepart(\"m\", " + d.AddDays(-2d).AddMonths(-1).ToOADate().ToString() + ")) AND (datepart(\"yyyy\", [Scans].[CreatedOn]) = datepart(\"yyyy\", " + d.AddDays(-2d).AddMonths(-1).ToOADate().ToString() + ")))";
+                                    sPeriod += "((datepart(\"m\", [Scans].[CreatedOn]) = datepart(\"m\", " + d.AddDays(-2d).AddMonths(-1).ToOADate().ToString(CultureInfo.InvariantCulture) + ")) AND (datepart(\"yyyy\", [Scans].[CreatedOn]) = datepart(\"yyyy\", " + d.AddDays(-2d).AddMonths(-1).ToOADate().ToString(CultureInfo.InvariantCulture) + ")))";
                                 }
 								break;
 							default:
@@ -167,12 +167,12 @@ namespace LNSSPlugIn
 					case 1: //day
                         if (bDB_ACCESS)
                         {
-                            sPeriod += "(int([Scans].[CreatedOn])=int(" + Convert.ToDateTime(p_filter.GetProperty("dayDate", true), us_culture).ToOADate().ToString() + "))";
+                            sPeriod += "(int([Scans].[CreatedOn])=int(" + Convert.ToDateTime(p_filter.GetProperty("dayDate", true), us_culture).ToOADate().ToString(CultureInfo.InvariantCulture) + "))";
                         }
                         else
                         {
                             DateTime dtTemp = Convert.ToDateTime(p_filter.GetProperty("dayDate", true), us_culture);
-                            sPeriod += "(floor(cast([Scans].[CreatedOn] as float))=floor(" + dtTemp.AddDays(-2d).ToOADate().ToString() + "))";
+                            sPeriod += "(floor(cast([Scans].[CreatedOn] as float))=floor(" + dtTemp.AddDays(-2d).ToOADate().ToString(CultureInfo.InvariantCulture) + "))";
                         }
 
 						break;
@@ -186,15 +186,15 @@ namespace LNSSPlugIn
 					case 3: //range
                         if (bDB_ACCESS)
                         {
-                            sPeriod += "(([Scans].[CreatedOn]>=" + Convert.ToDateTime(p_filter.GetProperty("rangeFirst", true), us_culture).ToOADate().ToString() + ")"
-                                + " AND ([Scans].[CreatedOn]<=" + Convert.ToDateTime(p_filter.GetProperty("rangeLast", true), us_culture).ToOADate().ToString() + "))";
+                            sPeriod += "(([Scans].[CreatedOn]>=" + Convert.ToDateTime(p_filter.GetProperty("rangeFirst", true), us_culture).ToOADate().ToString(CultureInfo.InvariantCulture) + ")"
+                                + " AND ([Scans].[CreatedOn]<=" + Convert.ToDateTime(p_filter.GetProperty("rangeLast", true), us_culture).ToOADate().ToString(CultureInfo.InvariantCulture) + "))";
                         }
                         else
                         {
                             DateTime dt1 = Convert.ToDateTime(p_filter.GetProperty("rangeFirst", true), us_culture);
                             DateTime dt2 = Convert.ToDateTime(p_filter.GetProperty("rangeLast", true), us_culture);
-                            sPeriod += "(([Scans].[CreatedOn]>=" + dt1.AddDays(-2d).ToOADate().ToString() + ")"
-                                + " AND ([Scans].[CreatedOn]<=" + dt2.AddDays(-2d).ToOADate().ToString() + "))";
+                            sPeriod += "(([Scans].[CreatedOn]>=" + dt1.AddDays(-2d).ToOADate().ToString(CultureInfo.InvariantCulture) + ")"
+                                + " AND ([Scans].[CreatedOn]<=" + dt2.AddDays(-2d).ToOADate().ToString(CultureInfo.InvariantCulture) + "))";
                         }
 						break;
 					default:
@@ -256,7 +256,8 @@ namespace LNSSPlugIn
 
             if (from.CompareTo(to) > 0 && radioDateRange.Checked)
             {
-                MessageBox.Show(null, "The starting date must always be earlier than the ending date", "GalleRo", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+                if (!Silent)
+                    MessageBox.Show(null, "The starting date must always be earlier than the ending date", "GalleRo", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                 bResult = false;
             }
             return bResult;

@@ -167,6 +167,8 @@ namespace LNSSPlugIn
 
                     objRecord.MoveNext();
                 }
+                objRecord.Close();
+                objConnection.Close();
             }
             catch (Exception exSQL)
             {
@@ -263,6 +265,8 @@ namespace LNSSPlugIn
                         strScanSession = objRecord.Fields["Session"].Value.ToString();
                     else
                         strScanSession = "";
+                    objRecord.Close();
+                    objConnection.Close();
                 }
                 else
                     strScanSession = p_filter.GetProperty("scanSession", true);
