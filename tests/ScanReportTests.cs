@@ -62,6 +62,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ANumberParameterOfAReportTakesADecimalValue()
+		{
+			string report = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".rpt");
+			File.WriteAllText(report, "report=Sessions\nparameter=limit;NumberParameter\n");
+			using (ReportPlugIn.CrystalUserControl control = new ReportPlugIn.CrystalUserControl(null))
+			{
+				control.LoadReport(report, new PlugInClass().GetConnectionString(null), new object[] { "SELECT [Session] FROM [Scans]", "" }, "", "", "", null, new string[,] { { "limit", "2.5" } }, new object[0]);
+				Assert.EndsWith("limit: 2.5 ", Ui.Find<Label>(Ui.Find<CrystalReportViewer>(control)).Text);
+			}
+			File.Delete(report);
+		}
+
+		[Fact]
 		public void AFilteredReportShowsTheMatchingRowsAndItsScanItemsAsParameters()
 		{
 			using (mainForm form = Ui.StartConsole())

@@ -62,8 +62,15 @@ namespace ReportPlugIn
 				}
 			}
 
-			if(m_Conn != null)
-				m_Conn.Close();
+			try
+			{
+				// the connection may be closed already, and nothing may be thrown on the finalizer's thread
+				if(m_Conn != null)
+					m_Conn.Close();
+			}
+			catch(Exception)
+			{
+			}
 
 			reportDocument.Close();
 		}
@@ -424,7 +431,7 @@ namespace ReportPlugIn
 												RtfFormatTypeOptions.FirstPageNumber = 0;
 												RtfFormatTypeOptions.LastPageNumber = 0;
 												RtfFormatTypeOptions.UsePageRange=false;
-												this.reportDocument.ExportOptions.ExportFormatType=ExportFormatType.WordForWindows;
+												this.reportDocument.ExportOptions.FormatOptions = RtfFormatTypeOptions;
 												break;
 
 											case 4:	//PDF
@@ -526,7 +533,7 @@ namespace ReportPlugIn
 											RtfFormatTypeOptions.FirstPageNumber = 0;
 											RtfFormatTypeOptions.LastPageNumber = 0;
 											RtfFormatTypeOptions.UsePageRange=false;
-											this.reportDocument.ExportOptions.ExportFormatType=ExportFormatType.WordForWindows;
+											this.reportDocument.ExportOptions.FormatOptions = RtfFormatTypeOptions;
 											break;
 
 										case 4:	//PDF
@@ -541,7 +548,7 @@ namespace ReportPlugIn
 											break;
 									}
 
-									myDiskFileDestinationOptions.DiskFileName = strFileName;
+									myDiskFileDestinationOptions.DiskFileName = Application.StartupPath+"\\"+strFileName;
 
 									// Set the export destination.
 									reportDocument.ExportOptions.ExportDestinationType = ExportDestinationType.DiskFile;
@@ -594,7 +601,7 @@ namespace ReportPlugIn
 				case ParameterValueKind.DateTimeParameter:
 					return TypeCode.DateTime;
 				case ParameterValueKind.NumberParameter:
-					return TypeCode.Int32;
+					return TypeCode.Double;
 				case ParameterValueKind.StringParameter:
 					return TypeCode.String;
 				case ParameterValueKind.TimeParameter:
