@@ -95,18 +95,51 @@ namespace Tests
 		}
 
 		[Fact]
-		public void OkWithoutAnApplicationIsRefusedAndCancelLeavesNothingBehind()
+		public void EditingAReportKeepsItsFilterAndPickingAnotherReportMovesTheFilterToIt()
+		{
+			File.WriteAllText(Path.Combine(Ui.Out, "data/toolcfg_scheduler.xml"), Data("toolcfg_scheduler.xml").Replace("<Reports />",
+				"<Reports><report id=\"sched0\" enabled=\"true\" applicationid=\"mainPluginLNSS\" categoryid=\"appPlugInLNSS\" reportid=\"repPlugInTargets\" reportname=\"Finished scans per target\" description=\"Daily\" /></Reports>"));
+			string data = Data("Plug-ins/LNSS/pluginLNSSData.xml"), targets = "<Filters><filter id=\"filterPlugInrepPlugInTargetssched0\" name=\"sched0\" visible=\"0\"><tabGeneral><queries><query name=\"Scan profile\" stringcondition=\"is\" operator=\"\">Full scan</query></queries></tabGeneral></filter></Filters>";
+			File.WriteAllText(Path.Combine(Ui.Out, "data/Plug-ins/LNSS/pluginLNSSData.xml"), data.Substring(0, data.LastIndexOf("<Filters />")) + targets + data.Substring(data.LastIndexOf("<Filters />") + 11));
+			using (mainForm form = Ui.StartConsole())
+			{
+				Scheduler(form);
+				ListView list = Ui.Find<ListView>(Ui.Find<ScheduleReportForm>(form));
+				Ui.Answer(() => DoubleClick(list), page => Ui.Field<Button>(page, "buttonOk").PerformClick());
+				Assert.Single(System.Text.RegularExpressions.Regex.Matches(Data("Plug-ins/LNSS/pluginLNSSData.xml"), "filterPlugInrepPlugInTargetssched0"));
+				Assert.Contains("Full scan", Data("Plug-ins/LNSS/pluginLNSSData.xml"));
+
+				Ui.Answer(() => DoubleClick(list), page =>
+				{
+					Ui.Field<ComboBox>(page, "comboReport").SelectedIndex = 0;
+					Ui.Field<Button>(page, "buttonOk").PerformClick();
+				});
+				Assert.Contains("reportid=\"repPlugInScans\"", Data("toolcfg_scheduler.xml"));
+				Assert.DoesNotContain("filterPlugInrepPlugInTargetssched0", Data("Plug-ins/LNSS/pluginLNSSData.xml"));
+				Assert.Contains("filterPlugInrepPlugInScanssched0", Data("Plug-ins/LNSS/pluginLNSSData.xml"));
+			}
+		}
+
+		[Fact]
+		public void OkWithoutAnApplicationOrAReportIsRefusedAndCancelLeavesNothingBehind()
 		{
 			using (mainForm form = Ui.StartConsole())
 			{
 				ScheduleReport.ScheduleReport scheduler = Scheduler(form);
+				File.WriteAllText(Path.Combine(Ui.Out, "data/frameConfig.xml"), Data("frameConfig.xml").Replace("<tool id=\"mainPluginLNSS\"", "<tool id=\"mainPluginEmpty\" name=\"No reports\" /><tool id=\"mainPluginLNSS\""));
 				string refusal = null;
 				Ui.Answer(() => scheduler.EventOnAction_NewScheduledReport(null),
 					page => Ui.Field<Button>(page, "buttonOk").PerformClick(),
 					box => { refusal = box.Text; box.Close(); },
 					page =>
 					{
-						Ui.Field<ComboBox>(page, "comboApplication").SelectedIndex = 0;
+						Ui.Field<ComboBox>(page, "comboApplication").SelectedIndex = 0; // an application with no reports
+						Ui.Field<Button>(page, "buttonOk").PerformClick();
+					},
+					box => box.Close(),
+					page =>
+					{
+						Ui.Field<ComboBox>(page, "comboApplication").SelectedIndex = 1;
 						Ui.Field<Button>(page, "buttonProperties").PerformClick();
 					},
 					filterPage => Ui.All<Button>(filterPage).First(b => b.Text == "Cancel").PerformClick(),

@@ -92,7 +92,7 @@ namespace ScheduleReport
             AutoResetEvent autoEvent = (AutoResetEvent)stateInfo;
             RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(Config.RegistryConfig, true);
             // the page refreshes once it exists (the timer starts with the plug-in, before its page)
-            if (_PluginControl != null && 1 == Convert.ToInt32(rk.GetValue("UpdateScheduled")))
+            if (rk != null && _PluginControl != null && 1 == Convert.ToInt32(rk.GetValue("UpdateScheduled")))
             {
                 _PluginControl.RefreshInfo();
                 rk.SetValue("UpdateScheduled", 0);

@@ -180,7 +180,7 @@ namespace ScheduleReport
 				string tmpString = scheduledReportSettings.GetProperty("applicationid");
 				for (i=0; i<this.m_strSelectedAppId.Length; i++)
 				{
-					if (this.m_strSelectedAppId[i].Equals(tmpString))
+					if (tmpString.Equals(this.m_strSelectedAppId[i]))
 					{
 						this.comboApplication.SelectedIndex = i;
 						break;
@@ -189,16 +189,17 @@ namespace ScheduleReport
 				tmpString = scheduledReportSettings.GetProperty("categoryid");
 				for (i=0; i<this.m_strSelectedCategory.Length; i++)
 				{
-					if (this.m_strSelectedCategory[i].Equals(tmpString))
+					if (tmpString.Equals(this.m_strSelectedCategory[i]))
 					{
 						this.comboReportCategory.SelectedIndex = i;
 						break;
 					}
 				}
 				tmpString = scheduledReportSettings.GetProperty("reportid");
+				m_nLastReportSelected = -1; // showing the saved report is no change of report: its filter stays
 				for (i=0; i<this.m_strSelectedReport.Length; i++)
 				{
-					if (this.m_strSelectedReport[i].Equals(tmpString))
+					if (tmpString.Equals(this.m_strSelectedReport[i]))
 					{
 						this.comboReport.SelectedIndex = i;
 						break;
@@ -1127,7 +1128,7 @@ namespace ScheduleReport
 
 		private void buttonOk_Click(object sender, System.EventArgs e)
 		{
-			if (this.comboApplication.SelectedIndex >= 0)
+			if (this.comboApplication.SelectedIndex >= 0 && this.comboReport.SelectedIndex >= 0)
 			{
 				this.DialogResult = DialogResult.OK;
 				SaveData();
@@ -1163,7 +1164,7 @@ namespace ScheduleReport
 
 		private void buttonApply_Click(object sender, System.EventArgs e)
 		{
-			if (this.comboApplication.SelectedIndex >= 0)
+			if (this.comboApplication.SelectedIndex >= 0 && this.comboReport.SelectedIndex >= 0)
 			{
 				SaveData();
 				this.buttonApply.Enabled = false;
@@ -1376,11 +1377,13 @@ namespace ScheduleReport
 		{
 			if (m_bFilterCreated && m_nLastReportSelected != -1)
 			{
+				// the previous report's filter goes, and the picked report gets one
 				string [] tmpArray = new string[2];
-				tmpArray[0] = this.m_strSelectedReport[this.comboReport.SelectedIndex];
+				tmpArray[0] = this.m_strSelectedReport[m_nLastReportSelected];
 				tmpArray[1] = this.m_strSchedReportId;
 				this.m_schedReport.Framework.SendRequest(this.m_schedReport, this.m_strSelectedCategory[this.comboReportCategory.SelectedIndex],
 					"RemoveFilter", false, tmpArray);
+				tmpArray[0] = this.m_strSelectedReport[this.comboReport.SelectedIndex];
 				this.m_schedReport.Framework.SendRequest(this.m_schedReport, this.m_strSelectedCategory[this.comboReportCategory.SelectedIndex],
 					"CreateFilter", false, tmpArray);
 			}
