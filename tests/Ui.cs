@@ -42,7 +42,7 @@ namespace Tests
 		public static void RestoreData()
 		{
 			foreach (string file in new[] { "Plug-ins/LNSS/pluginLNSSData.xml", "toolcfg_scheduler.xml", "toolcfg_licensing.xml", "frameConfig.xml" })
-				File.Copy(Path.Combine(Out, "../006_Framework/data", file), Path.Combine(Out, "data", file), true);
+				File.Copy(Path.Combine(Out, "../Framework/data", file), Path.Combine(Out, "data", file), true);
 		}
 
 		public static void Pump()
