@@ -26,7 +26,7 @@ namespace Tests
 			string marker = Guid.NewGuid().ToString();
 
 			LANDETROLog.LogEntry(LANDETROLogType.gfilogWarning, "warned {0}", marker);
-			LANDETROLog.LogEntry(LANDETROLogType.ERROR, "failed {0}", marker);
+			LANDETROLog.LogEntry(LANDETROLogType.gfilogError, "failed {0}", marker);
 
 			string[] lines = ReadShared(log);
 			Assert.Equal(Header, lines[0].TrimEnd());
@@ -41,7 +41,7 @@ namespace Tests
 			LANDETROLog.InitializeLogging();
 			string big = new string('x', 100000);
 			for (int i = 0; i < 31; i++)
-				LANDETROLog.LogEntry(LANDETROLogType.Info, "{0}", big);
+				LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, "{0}", big);
 
 			Assert.True(new FileInfo(log + ".bak").Length > 3000000);
 			Assert.Equal(Header + " ", ReadShared(log)[0]);
@@ -56,7 +56,7 @@ namespace Tests
 			File.WriteAllText(log, Header + "\r\n" + new string('y', 3000001));
 			typeof(LANDETROLog).GetField("m_bInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			LANDETROLog.InitializeLogging();
-			LANDETROLog.LogEntry(LANDETROLogType.Info, "started again");
+			LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, "started again");
 			Assert.EndsWith(new string('y', 10), File.ReadAllText(log + ".bak"));
 			Assert.Equal(Header, ReadShared(log)[0]);
 			Assert.EndsWith("started again", ReadShared(log).Last(l => l.Length > 0));

@@ -114,7 +114,7 @@ namespace AppPlugin
 					assembly = null; 
 
                     if (!loadSuccess)
-					    LANDETROLog.LogEntry(LANDETROLogType.Error, @"Failed to load the pluginPath {0}", pluginPath);
+					    LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"Failed to load the pluginPath {0}", pluginPath);
 				}
 
                 // build one array with all data params
@@ -144,7 +144,7 @@ namespace AppPlugin
 
             catch(Exception exc)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, @"AppPlugin.GetParametersArray - An exception has occured: {0}", exc.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"AppPlugin.GetParametersArray - An exception has occured: {0}", exc.Message);
                 toReturn = null;
             }
 
@@ -231,7 +231,7 @@ namespace AppPlugin
 					assembly = null; 
 
                     if (!loadSuccess)
-					    LANDETROLog.LogEntry(LANDETROLogType.Error, @"Failed to load the pluginPath {0}", pluginPath);
+					    LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"Failed to load the pluginPath {0}", pluginPath);
 				}
 
                 // build an array that contains the platformClassname and the
@@ -241,7 +241,7 @@ namespace AppPlugin
 
             catch(Exception exc)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, @"AppPlugin.GetParamList - An exception has occured: {0}", exc.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"AppPlugin.GetParamList - An exception has occured: {0}", exc.Message);
                 toReturn = null;
             }
 
@@ -360,7 +360,7 @@ namespace AppPlugin
 					assembly = null; 
 
                     if (!loadSuccess)
-					    LANDETROLog.LogEntry(LANDETROLogType.Error, @"Failed to load the pluginPath {0}", pluginPath);
+					    LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"Failed to load the pluginPath {0}", pluginPath);
 				}
 
                 ppage.Loading = false;
@@ -370,7 +370,7 @@ namespace AppPlugin
 
             catch(Exception exc)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, @"AppPlugin.CreateNewFilterDialog - An exception has occured: {0}", exc.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"AppPlugin.CreateNewFilterDialog - An exception has occured: {0}", exc.Message);
                 return null;
             }
         }
@@ -404,7 +404,7 @@ namespace AppPlugin
 
             catch(Exception exc)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, @"AppPlugin.CreatePlugIns - An exception has occured: {0}", exc.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"AppPlugin.CreatePlugIns - An exception has occured: {0}", exc.Message);
             }
         }
 
@@ -412,7 +412,7 @@ namespace AppPlugin
         {
             try
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Debug, @"AppPlugin.LoadSubNodes >>");
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, @"AppPlugin.LoadSubNodes >>");
                
                 Framework fw = new Framework();
                 fw.SetXMLFileName(p_strXMLFileName);
@@ -462,10 +462,10 @@ namespace AppPlugin
             }
             catch(Exception exc)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, @"AppPlugin.LoadSubNodes - An exception has occured: {0}", exc.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"AppPlugin.LoadSubNodes - An exception has occured: {0}", exc.Message);
             }
 
-            LANDETROLog.LogEntry(LANDETROLogType.Debug, @"AppPlugin.LoadSubNodes <<");
+            LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, @"AppPlugin.LoadSubNodes <<");
         }
 
         public UserControl GetPluginControl()
@@ -525,9 +525,9 @@ namespace AppPlugin
                 {
                     Framework fwd =new Framework();                    
                     fwd.SetXMLFileName(m_strTemplatesPath + m_strXMLFilter);
-                    FilterFramework fgv = fwd.LNSSData;
-                    fgv.MoveToTool(m_strItemId);
-                    p_strReportID = fgv.GetParentID();
+                    FilterFramework lnssData = fwd.LNSSData;
+                    lnssData.MoveToTool(m_strItemId);
+                    p_strReportID = lnssData.GetParentID();
                 }
 
                 FxTool t = fw.MainTool.FindTool(p_strReportID);
@@ -596,7 +596,7 @@ namespace AppPlugin
             
             catch(Exception exc)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, @"AppPlugin.LoadReport - An exception has occured: {0}", exc.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"AppPlugin.LoadReport - An exception has occured: {0}", exc.Message);
             }
         }
 
@@ -653,7 +653,7 @@ namespace AppPlugin
 
                 if(method.Equals("GenerateScheduledRaport"))
                 {
-                    LANDETROLog.LogEntry(LANDETROLogType.Debug, @"Calling load report in appplug-in {0}", list[0].ToString());
+                    LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, @"Calling load report in appplug-in {0}", list[0].ToString());
                     m_strGeneratedPluginId = m_strItemId;
                     LoadReport(m_strItemId, list);
                 }
@@ -666,7 +666,7 @@ namespace AppPlugin
 
             catch(Exception exc)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, @"AppPlugin.OnRequest - An exception has occured: {0}", exc.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"AppPlugin.OnRequest - An exception has occured: {0}", exc.Message);
             }
 
             return 0;
@@ -736,7 +736,7 @@ namespace AppPlugin
 					assembly = null; 
 
                     if (!loadSuccess)
-					    LANDETROLog.LogEntry(LANDETROLogType.Error, @"Failed to load the pluginPath {0}", pluginPath);
+					    LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"Failed to load the pluginPath {0}", pluginPath);
 				}
 
                 ppage.Loading = false;
@@ -747,7 +747,7 @@ namespace AppPlugin
             }
             catch(Exception exc)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, @"AppPlugin.EventOnAction_Properties - An exception has occured: {0}", exc.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"AppPlugin.EventOnAction_Properties - An exception has occured: {0}", exc.Message);
             }
         }
 
@@ -761,7 +761,7 @@ namespace AppPlugin
             }
             catch(Exception exc)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, @"AppPlugin.EventOnAction_AddFilter - An exception has occured: {0}", exc.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"AppPlugin.EventOnAction_AddFilter - An exception has occured: {0}", exc.Message);
             }
         }
 
@@ -789,7 +789,7 @@ namespace AppPlugin
 
                 catch(Exception exc)
                 {
-                    LANDETROLog.LogEntry(LANDETROLogType.Error, @"AppPlugin.EventOnAction_RemoveFilter - An exception has occured: {0}", exc.Message);
+                    LANDETROLog.LogEntry(LANDETROLogType.gfilogError, @"AppPlugin.EventOnAction_RemoveFilter - An exception has occured: {0}", exc.Message);
                 }
             }
         }

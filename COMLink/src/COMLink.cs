@@ -28,7 +28,7 @@ namespace COMLink
 			{
 				// an exception left on this thread would end the service's process
 				try { threadClass.DoThread(); }
-				catch(Exception exc) { LANDETROLog.LogEntry(LANDETROLogType.file, "COMLink.GenerateReport - An exception has occured: {0}", exc.Message); }
+				catch(Exception exc) { LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, "COMLink.GenerateReport - An exception has occured: {0}", exc.Message); }
 			});
 			thread.Start();
 			thread.Join(); // one generation at a time: they share the settings' cursor, and Windows Forms is not for two threads
@@ -94,13 +94,13 @@ namespace COMLink
 
 			if (null == m_schedSettings)
 			{
-				LANDETROLog.LogEntry(LANDETROLogType.file, "Failed to get Settings");
+				LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, "Failed to get Settings");
 				return null;
 			}
 
 			if (!m_schedSettings.MoveFirstReport())
 			{
-				LANDETROLog.LogEntry(LANDETROLogType.file, "Move first value failed");
+				LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, "Move first value failed");
 				return null;
 			}
 			
@@ -308,7 +308,7 @@ namespace COMLink
 
 					if (!done)
 					{
-						LANDETROLog.LogEntry(LANDETROLogType.file, "Failed to load the pluginId {0}", m_strReport);
+						LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, "Failed to load the pluginId {0}", m_strReport);
 					}
 					break;
 						

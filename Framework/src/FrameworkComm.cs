@@ -47,20 +47,20 @@ namespace Framework
 		/// </summary>
 		public void ClosePlugins()
 		{
-			LANDETROLog.LogEntry( LANDETROLogType.debug,">>");
+			LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation,">>");
 			
-			foreach (FrameworkPlugin pie in frameworkPlugins)
+			foreach (FrameworkPlugin plugin in frameworkPlugins)
 			{
-				if (pie.Initialized == true)
+				if (plugin.Initialized == true)
 				{
 					// Dispose plug-in
-					pie.Instance.Dispose();
+					plugin.Instance.Dispose();
 				}
-				pie.Instance = null;
+				plugin.Instance = null;
 			}
 			// No more plug-ins
 			frameworkPlugins.Clear();
-			LANDETROLog.LogEntry( LANDETROLogType.debug,"<<");
+			LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation,"<<");
 		}
 
 		
@@ -76,7 +76,7 @@ namespace Framework
 	
 			if(!File.Exists(FileName))
 				return null;
-			LANDETROLog.LogEntry( LANDETROLogType.debug,">>");
+			LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation,">>");
 			
 			FrameworkPlugin frameworkPlugin=null;
 			
@@ -99,17 +99,17 @@ namespace Framework
 						if(checkInterface!=null)
 						{
 							// we have found a valid plugin so add it
-							FrameworkPlugin pie = new FrameworkPlugin();
-							pie.PluginID = PluginID;
-							pie.PluginFileName = FileName;
-							pie.Instance=(IPlugin)Activator.CreateInstance(assembly.GetType(type.ToString()));
+							FrameworkPlugin plugin = new FrameworkPlugin();
+							plugin.PluginID = PluginID;
+							plugin.PluginFileName = FileName;
+							plugin.Instance=(IPlugin)Activator.CreateInstance(assembly.GetType(type.ToString()));
 							bLoadedPlugin = true;
-							pie.Instance.Framework = (CommInterface.IFramework) this;
-							pie.Instance.PluginID = pie.PluginID;
-							pie.Instance.Parameters = Parameters; 
-							frameworkPlugins.Add(pie);
-							frameworkPlugin = pie;
-							pie=null;
+							plugin.Instance.Framework = (CommInterface.IFramework) this;
+							plugin.Instance.PluginID = plugin.PluginID;
+							plugin.Instance.Parameters = Parameters; 
+							frameworkPlugins.Add(plugin);
+							frameworkPlugin = plugin;
+							plugin=null;
 						}// if(checkInterface!=null)
 					}// if(type.IsAbstract==false)
 				}// if (type.IsPublic)
@@ -118,9 +118,9 @@ namespace Framework
 			
 			assembly = null;
 			if(!bLoadedPlugin)
-				LANDETROLog.LogEntry( LANDETROLogType.error, "Failed to load the pluginId {0} pluginPath {1} parameters {2} ", PluginID,FileName,Parameters);
+				LANDETROLog.LogEntry( LANDETROLogType.gfilogError, "Failed to load the pluginId {0} pluginPath {1} parameters {2} ", PluginID,FileName,Parameters);
 			
-			LANDETROLog.LogEntry( LANDETROLogType.debug,"<<");
+			LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation,"<<");
 			return frameworkPlugin;
 		}
 		
@@ -144,19 +144,19 @@ namespace Framework
 
 				TreeNode newNode = new TreeNode(pluginName);
 
-				FrameworkPlugin pie = new FrameworkPlugin();
-				pie.Initialized = true;
+				FrameworkPlugin plugin = new FrameworkPlugin();
+				plugin.Initialized = true;
 				// pointer to the actual plugin object
-				pie.Instance = sender;
+				plugin.Instance = sender;
 				// pointer to the plugin object GUI
-				if (pie.Instance.PluginControl != null)
+				if (plugin.Instance.PluginControl != null)
 				{
-					pie.Instance.PluginControl.Dock = DockStyle.Fill;
+					plugin.Instance.PluginControl.Dock = DockStyle.Fill;
 				}
-				pie.PluginID = pluginId;
+				plugin.PluginID = pluginId;
 				// node in THE main tree
-				pie.TreeNode = newNode;
-				pie.HasMultipleInstances = true;
+				plugin.TreeNode = newNode;
+				plugin.HasMultipleInstances = true;
                 if (icon != null)
                 {
                     formMain.imageListMain.Images.Add(icon);
@@ -169,10 +169,10 @@ namespace Framework
                         newNode.SelectedImageIndex = formMain.imageListMain.Images.Count - 1;
                     }
                 }
-				frameworkPlugins.Add(pie);
+				frameworkPlugins.Add(plugin);
 				
 				// tag the node with a pointer to the plugin object
-				newNode.Tag = pie;
+				newNode.Tag = plugin;
 
 				// add a node to the parent node
 				frameworkPlugin.TreeNode.Nodes.Add(newNode);
@@ -221,24 +221,24 @@ namespace Framework
 			{
 				// Pass on the request to the plugin in question
 				// if it is found in the framework
-				FrameworkPlugin pie =  frameworkPlugins.Find(recipient);
+				FrameworkPlugin plugin =  frameworkPlugins.Find(recipient);
 
-				if (pie != null)
+				if (plugin != null)
 				{
-					if (pie.Instance != null)
+					if (plugin.Instance != null)
 					{
 						// Set focus to the plugin being targeted
 						if (bringToFront == true)
 						{
-							TreeNode msni = pie.TreeNode;
-							if (msni != null)
+							TreeNode node = plugin.TreeNode;
+							if (node != null)
 							{
 								// Set focus to the item being targeted
-								formMain.toolsTree.SelectedNode = msni;
+								formMain.toolsTree.SelectedNode = node;
 							}
 						}
 						
-						IPlugin		ip = pie.Instance;
+						IPlugin		ip = plugin.Instance;
 						return ip.OnRequest(sender, method, list);
 					}
 				}
@@ -265,14 +265,14 @@ namespace Framework
 		/// <param name="newName">The new name of the node.</param>
 		public void RenameNode(string pluginId, string newName)
 		{
-			FrameworkPlugin pie = frameworkPlugins.Find(pluginId);
-			if (pie != null)
+			FrameworkPlugin plugin = frameworkPlugins.Find(pluginId);
+			if (plugin != null)
 			{
-				pie.TreeNode.Text = newName;
+				plugin.TreeNode.Text = newName;
 				if (pluginId.StartsWith("filterPlugIn"))
 				{
-					TreeNode parent = pie.TreeNode.Parent;
-					pie.PluginID = "filterPlugIn" + (parent.Tag as FrameworkPlugin).PluginID + newName;
+					TreeNode parent = plugin.TreeNode.Parent;
+					plugin.PluginID = "filterPlugIn" + (parent.Tag as FrameworkPlugin).PluginID + newName;
 				}
 			}
 		}
@@ -283,11 +283,11 @@ namespace Framework
 		/// <param name="pluginId">The pluginId of the node to be deleted.</param>
 		public void DeleteNode(string pluginId)
 		{
-			FrameworkPlugin pie = frameworkPlugins.Find(pluginId);
-			if (pie != null)
+			FrameworkPlugin plugin = frameworkPlugins.Find(pluginId);
+			if (plugin != null)
 			{
-				pie.TreeNode.Remove();
-				frameworkPlugins.Remove(pie);
+				plugin.TreeNode.Remove();
+				frameworkPlugins.Remove(plugin);
 			}
 		}
 	}

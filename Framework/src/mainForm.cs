@@ -199,7 +199,7 @@ namespace Framework
 					}
 				}
 				else
-					LANDETROLog.LogEntry(LANDETROLogType.Error, "mainForm.LoadTool - cannot load {0}", dll);
+					LANDETROLog.LogEntry(LANDETROLogType.gfilogError, "mainForm.LoadTool - cannot load {0}", dll);
 			}
 			for (FxTool child = tool.GetFirstChildTool(); child != null; child = tool.GetNextChildTool())
 				node.Nodes.Add(LoadTool(child));

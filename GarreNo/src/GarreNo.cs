@@ -7,11 +7,7 @@ namespace GarreNo
 	/// <summary>
 	/// Enum for the different log types
 	/// </summary>
-	public enum LANDETROLogType { gfilogError, gfilogWarning, gfilogInformation,
-		// the names that the callers use for the same levels
-		Error = gfilogError, ERROR = gfilogError, ErrorLog = gfilogError, errorLog = gfilogError, error = gfilogError, ERROR_LOGS = gfilogError,
-		Debug = gfilogInformation, debug = gfilogInformation, DebugLog = gfilogInformation, debugLog = gfilogInformation,
-		DebugLogFile = gfilogInformation, DETAIL = gfilogInformation, Info = gfilogInformation, file = gfilogInformation } ;
+	public enum LANDETROLogType { gfilogError, gfilogWarning, gfilogInformation } ;
 
 	/// <summary>
 	/// LANDETROLog derives from TextWriterTraceListener class.

@@ -118,7 +118,7 @@ namespace LNSSPlugIn
 			}
 			catch(Exception e)
 			{
-				LANDETROLog.LogEntry(LANDETROLogType.ERROR_LOGS, "PlugInClass.GetConnectionString - An exception has occured: {0}", e.Message);
+				LANDETROLog.LogEntry(LANDETROLogType.gfilogError, "PlugInClass.GetConnectionString - An exception has occured: {0}", e.Message);
 			}
 			return strConnectionString;
 		}
@@ -216,7 +216,7 @@ namespace LNSSPlugIn
 			catch(Exception e)
 			{
 				bIsAccess = true;
-				LANDETROLog.LogEntry(LANDETROLogType.ERROR_LOGS, "PlugInClass.GetIsAccess - An exception has occured: {0}", e.Message);
+				LANDETROLog.LogEntry(LANDETROLogType.gfilogError, "PlugInClass.GetIsAccess - An exception has occured: {0}", e.Message);
 			}
 			return bIsAccess;
 		}
@@ -233,29 +233,29 @@ namespace LNSSPlugIn
 				reporterCRMI.Framework reporterFramework = new reporterCRMI.Framework();
 				reporterFramework.SetXMLFileName(m_strTemplatesPath + m_strXMLFilter);
 
-				reporterCRMI.FilterFramework plugInPressureMonitor = reporterFramework.LNSSData;			
+				reporterCRMI.FilterFramework lnssData = reporterFramework.LNSSData;			
 				
-				plugInPressureMonitor.MoveToTool(p_strToolID);
+				lnssData.MoveToTool(p_strToolID);
 
 				// non-access
 				if(!this.GetIsAccess())
 				{
 					// try SQL string first
-					strSQL = plugInPressureMonitor.GetProperty("sqlstring");
+					strSQL = lnssData.GetProperty("sqlstring");
 					// none? try Access string then!
 					if(strSQL == null || strSQL.Length == 0)
 					{
-						strSQL = plugInPressureMonitor.GetProperty("accessstring");
+						strSQL = lnssData.GetProperty("accessstring");
 					}
 				}	
 				else
 				{
-					strSQL = plugInPressureMonitor.GetProperty("accessstring");
+					strSQL = lnssData.GetProperty("accessstring");
 				}
 			}
 			catch(Exception e)
 			{
-				LANDETROLog.LogEntry(LANDETROLogType.ERROR_LOGS, "Error getting the sql template string: {0}", e.Message);
+				LANDETROLog.LogEntry(LANDETROLogType.gfilogError, "Error getting the sql template string: {0}", e.Message);
 			}
 			return strSQL;
 		}

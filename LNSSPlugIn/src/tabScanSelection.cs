@@ -172,7 +172,7 @@ namespace LNSSPlugIn
             }
             catch (Exception exSQL)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, exSQL.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, exSQL.Message);
             }
 
 
@@ -278,7 +278,7 @@ namespace LNSSPlugIn
             }
             catch (Exception exSQL)
             {
-                LANDETROLog.LogEntry(LANDETROLogType.Error, exSQL.Message);
+                LANDETROLog.LogEntry(LANDETROLogType.gfilogError, exSQL.Message);
             }
             return strParam;
 		}

@@ -202,7 +202,7 @@ namespace ReportPlugIn
 				crystalReportViewer.ReportSource = null;
 
 				LANDETROLog.InitializeLogging();
-				LANDETROLog.LogEntry( LANDETROLogType.DETAIL, "CrystalUserControl.LoadReport << ");
+				LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation, "CrystalUserControl.LoadReport << ");
 				if( list[0].ToString() != null &&list[0].ToString().Length > 0)
 				{
 					for(int i=0;i<m_nRSCount;i++)
@@ -214,7 +214,7 @@ namespace ReportPlugIn
 						}
 						catch(Exception e)
 						{
-							LANDETROLog.LogEntry( LANDETROLogType.DETAIL, e.Message );
+							LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation, e.Message );
 						}
 					}
 
@@ -225,7 +225,7 @@ namespace ReportPlugIn
 					}
 					catch(Exception e)
 					{
-						LANDETROLog.LogEntry( LANDETROLogType.DETAIL, e.Message );
+						LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation, e.Message );
 					}
 
 					m_nRSCount = 0;
@@ -240,7 +240,7 @@ namespace ReportPlugIn
 					}
 					catch(Exception e)
 					{
-						LANDETROLog.LogEntry( LANDETROLogType.ERROR, e.Message );
+						LANDETROLog.LogEntry( LANDETROLogType.gfilogError, e.Message );
 					}
 								
 					object[] reportParams;					
@@ -248,12 +248,12 @@ namespace ReportPlugIn
 
 					try
 					{
-						LANDETROLog.LogEntry( LANDETROLogType.DETAIL, reportParams[0].ToString());
+						LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation, reportParams[0].ToString());
 						m_rsArray[m_nRSCount++].Open(reportParams[0].ToString(), m_Conn, ADODB.CursorTypeEnum.adOpenStatic, ADODB.LockTypeEnum.adLockOptimistic, 1);
 					}
 					catch(System.Runtime.InteropServices.COMException ex)
 					{
-						LANDETROLog.LogEntry( LANDETROLogType.ERROR, "Error opening recordset === {0}", ex.Message);
+						LANDETROLog.LogEntry( LANDETROLogType.gfilogError, "Error opening recordset === {0}", ex.Message);
 						MessageBox.Show(ex.Message);
 						return;
 					}
@@ -270,7 +270,7 @@ namespace ReportPlugIn
 
 							if(sql != null)
 							{
-								LANDETROLog.LogEntry( LANDETROLogType.DETAIL, sql);
+								LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation, sql);
 				
 								//Open sub report recordset
 								try
@@ -280,7 +280,7 @@ namespace ReportPlugIn
 								}
 								catch(Exception e)
 								{
-									LANDETROLog.LogEntry( LANDETROLogType.ERROR, e.Message );
+									LANDETROLog.LogEntry( LANDETROLogType.gfilogError, e.Message );
 									MessageBox.Show(e.Message);
 								}
 							}
@@ -296,7 +296,7 @@ namespace ReportPlugIn
 					}
 					catch(Exception e)
 					{
-						LANDETROLog.LogEntry( LANDETROLogType.ERROR, e.Message);
+						LANDETROLog.LogEntry( LANDETROLogType.gfilogError, e.Message);
 					}
 
 					//Set parameters
@@ -345,7 +345,7 @@ namespace ReportPlugIn
 
 					if (list[6] != null && ((object[])list[6]).Length > 0)
 					{
-						LANDETROLog.LogEntry( LANDETROLogType.ERROR, ">> Scheduled report");
+						LANDETROLog.LogEntry( LANDETROLogType.gfilogError, ">> Scheduled report");
 
 						System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo("en-US");
 						System.Globalization.DateTimeFormatInfo info = new System.Globalization.DateTimeFormatInfo();
@@ -464,8 +464,8 @@ namespace ReportPlugIn
 									}
 									catch (Exception ef)
 									{
-										LANDETROLog.LogEntry( LANDETROLogType.ERROR, "Exception rised when trying to export to folder");
-										LANDETROLog.LogEntry( LANDETROLogType.ERROR, ef.Message);
+										LANDETROLog.LogEntry( LANDETROLogType.gfilogError, "Exception rised when trying to export to folder");
+										LANDETROLog.LogEntry( LANDETROLogType.gfilogError, ef.Message);
 									}
 								}
 
@@ -560,7 +560,7 @@ namespace ReportPlugIn
 									System.Web.Mail.MailAttachment attachment;
 									attachment = new System.Web.Mail.MailAttachment(Application.StartupPath+"\\"+strFileName);
 
-									LANDETROLog.LogEntry( LANDETROLogType.DETAIL, Application.StartupPath+"\\"+strFileName);
+									LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation, Application.StartupPath+"\\"+strFileName);
 
 									msg.Attachments.Add(attachment);
 									
@@ -569,13 +569,13 @@ namespace ReportPlugIn
 									}
 									catch(Exception e) {
 										LANDETROLog.InitializeLogging();
-										LANDETROLog.LogEntry( LANDETROLogType.ERROR, e.Message);
+										LANDETROLog.LogEntry( LANDETROLogType.gfilogError, e.Message);
 									}									
 								}
 								catch (Exception e)
 								{
-									LANDETROLog.LogEntry( LANDETROLogType.ERROR, "Exception rised when trying to export to mail");
-									LANDETROLog.LogEntry( LANDETROLogType.ERROR, e.Message);
+									LANDETROLog.LogEntry( LANDETROLogType.gfilogError, "Exception rised when trying to export to mail");
+									LANDETROLog.LogEntry( LANDETROLogType.gfilogError, e.Message);
 								}
 							}
 						}
@@ -584,7 +584,7 @@ namespace ReportPlugIn
 			}
 			catch(CrystalDecisions.CrystalReports.Engine.EngineException ex)
 			{
-				LANDETROLog.LogEntry( LANDETROLogType.ERROR, ex.Message);
+				LANDETROLog.LogEntry( LANDETROLogType.gfilogError, ex.Message);
 			}
 		}
 

@@ -123,7 +123,7 @@ namespace ScheduleReport
 			}
 			catch(Exception e) 
 			{
-				GarreNo.LANDETROLog.LogEntry(GarreNo.LANDETROLogType.Info,
+				GarreNo.LANDETROLog.LogEntry(GarreNo.LANDETROLogType.gfilogInformation,
 					"ScheduledPropertyPage.ScheduledPropertyPage - An exception has occured: {0}", e.Message);
 			}
 		}
@@ -1196,7 +1196,7 @@ namespace ScheduleReport
 				int i = 0;
 				while (childTool != null)
 				{
-					GarreNo.LANDETROLog.LogEntry(GarreNo.LANDETROLogType.Debug, childTool.GetProperty("id"));
+					GarreNo.LANDETROLog.LogEntry(GarreNo.LANDETROLogType.gfilogInformation, childTool.GetProperty("id"));
 					if (childTool.GetProperty("id").StartsWith("appPlugIn"))
 					{
 						this.comboReportCategory.Items.Add(childTool.GetProperty("name"));

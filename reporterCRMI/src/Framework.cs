@@ -121,7 +121,7 @@ namespace reporterCRMI
             }
             catch(Exception ex)
             {
-                GarreNo.LANDETROLog.LogEntry( GarreNo.LANDETROLogType.ErrorLog, "reporterCRMI.LoadFile - An exception has occured: {0}", ex.Message);
+                GarreNo.LANDETROLog.LogEntry( GarreNo.LANDETROLogType.gfilogError, "reporterCRMI.LoadFile - An exception has occured: {0}", ex.Message);
             }
         }
     }

@@ -158,7 +158,7 @@ namespace reporterCRMI
             try
             {
                 rulesFile = Config.DataFolder + rulesFile;
-                LANDETROLog.LogEntry( LANDETROLogType.DebugLog, "Entered GlobalConfig constructor");
+                LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation, "Entered GlobalConfig constructor");
                 foldersFile = Config.DataFolder + foldersFile;
                 alertingOptionsFile = Config.DataFolder + alertingOptionsFile;
                 defaultOptionsFile = Config.DataFolder + defaultOptionsFile;
@@ -172,10 +172,10 @@ namespace reporterCRMI
             }
             catch(Exception ex)
             {
-                LANDETROLog.LogEntry( LANDETROLogType.ErrorLog, "Exception caught in GlobalConfig constructor: " + ex.Message);
+                LANDETROLog.LogEntry( LANDETROLogType.gfilogError, "Exception caught in GlobalConfig constructor: " + ex.Message);
             }
 
-            LANDETROLog.LogEntry( LANDETROLogType.DebugLog, "Exiting GlobalConfig constructor");
+            LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation, "Exiting GlobalConfig constructor");
         }
     }
 }

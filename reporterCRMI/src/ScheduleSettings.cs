@@ -85,7 +85,7 @@ namespace reporterCRMI
 			}
 			catch (Exception exc)
 			{
-				LANDETROLog.LogEntry(LANDETROLogType.DebugLogFile, "ScheduleSettings.SaveConfigFile - An exception has occured: {0}", exc.Message);
+				LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, "ScheduleSettings.SaveConfigFile - An exception has occured: {0}", exc.Message);
 			}
 
 		} // end SaveConfigFile

@@ -69,7 +69,7 @@ namespace generalInfo
 			}
 			catch(Exception ex)
 			{
-				LANDETROLog.LogEntry(LANDETROLogType.errorLog, "GeneralInfoPlugin.Initialize - An exception has occured: {0}", ex.Message);
+				LANDETROLog.LogEntry(LANDETROLogType.gfilogError, "GeneralInfoPlugin.Initialize - An exception has occured: {0}", ex.Message);
 			}
 		}
 
@@ -90,7 +90,7 @@ namespace generalInfo
 				}
 				catch(Exception ex)
 				{
-					LANDETROLog.LogEntry(LANDETROLogType.errorLog, "GeneralInfoPlugin.ReGenerate - An exception has occured: {0}", ex.Message);
+					LANDETROLog.LogEntry(LANDETROLogType.gfilogError, "GeneralInfoPlugin.ReGenerate - An exception has occured: {0}", ex.Message);
 				}
 			}
 		}

@@ -119,7 +119,7 @@ namespace generalInfo
 		{
 			if ( !id.StartsWith("repPlugIn") && !id.StartsWith("filterPlugIn"))
 			{
-			LANDETROLog.LogEntry( LANDETROLogType.debugLog, ">>");
+			LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation, ">>");
 			XmlDocument xmlDoc = new XmlDocument();
 			// With no resolver, external references such as DTDs are not fetched while loading.
 			xmlDoc.XmlResolver = null;
@@ -168,7 +168,7 @@ namespace generalInfo
 
 			// Pumps pending messages so the navigation can proceed before this method returns.
 			Application.DoEvents();
-			LANDETROLog.LogEntry( LANDETROLogType.debugLog, "<<");
+			LANDETROLog.LogEntry( LANDETROLogType.gfilogInformation, "<<");
 		}
 
 		private void webBrowser_BeforeNavigate2(object sender, AxSHDocVw.DWebBrowserEvents2_BeforeNavigate2Event e)
@@ -219,7 +219,7 @@ namespace generalInfo
 		}
 		public void OnToolSelected(string itemSelected )
 		{
-			LANDETROLog.LogEntry(LANDETROLogType.debugLog, itemSelected);
+			LANDETROLog.LogEntry(LANDETROLogType.gfilogInformation, itemSelected);
 
 			// Forwards the picked item to the framework as a "Select" request from this plugin.
 			plugin.Framework.SendRequest( plugin, itemSelected, "Select", true);
