@@ -103,7 +103,7 @@ namespace LNSSPlugIn
 			//convert to/from OADates to avoid problems with regional settings
 				switch (selectedType)
 				{
-					case 0: //relative
+					case (int) LANDETRO_PERIOD_FILTERS.LANDETRO_RELATIVE: //relative
 						iRelative = Convert.ToInt32(p_filter.GetProperty("relativeVal", true));
 					
 						DateTime d = DateTime.Now;
@@ -164,7 +164,7 @@ namespace LNSSPlugIn
 								break;
 						}
 						break;
-					case 1: //day
+					case (int) LANDETRO_PERIOD_FILTERS.LANDETRO_DAY: //day
                         if (bDB_ACCESS)
                         {
                             sPeriod += "(int([Scans].[CreatedOn])=int(" + Convert.ToDateTime(p_filter.GetProperty("dayDate", true), us_culture).ToOADate().ToString(CultureInfo.InvariantCulture) + "))";
@@ -176,14 +176,14 @@ namespace LNSSPlugIn
                         }
 
 						break;
-					case 2: //month
+					case (int) LANDETRO_PERIOD_FILTERS.LANDETRO_MONTH: //month
 						int iMonth = Convert.ToInt16(p_filter.GetProperty("monthMonth", true)) + 1;
                         sPeriod += "((datepart(\"m\", [Scans].[CreatedOn]) = " + iMonth.ToString() + ")"
 							+ " AND (datepart(\"yyyy\", [Scans].[CreatedOn]) = "
 							+ Convert.ToInt16(p_filter.GetProperty("monthYear", true)).ToString()
 							+ "))";						
 						break;
-					case 3: //range
+					case (int) LANDETRO_PERIOD_FILTERS.LANDETRO_RANGE: //range
                         if (bDB_ACCESS)
                         {
                             sPeriod += "(([Scans].[CreatedOn]>=" + Convert.ToDateTime(p_filter.GetProperty("rangeFirst", true), us_culture).ToOADate().ToString(CultureInfo.InvariantCulture) + ")"

@@ -89,7 +89,7 @@ namespace reporterCRMI
         public void MoveToTool( string p_strToolId)
         {
             m_nIndexTools = 0;
-            while ( (m_nIndexTools < ChildToolsCount) &&( ((XmlNode)m_xmlNodesTool[m_nIndexTools].Attributes["toolId"]).InnerText != p_strToolId))
+            while ( (m_nIndexTools < ChildToolsCount) &&( m_xmlNodesTool[m_nIndexTools].Attributes["toolId"].InnerText != p_strToolId))
             {
                 m_xmlCurentTool = m_xmlNodesTool[m_nIndexTools];
                 if( FindFilter( p_strToolId) != null)

@@ -62,7 +62,7 @@ namespace reporterCRMI
 
 			int nIndex =0;
 			while(nIndex < ChildToolsCount && 
-				((XmlNode)nodes[nIndex].Attributes["id"]).InnerText != p_strToolID)
+				nodes[nIndex].Attributes["id"].InnerText != p_strToolID)
 			{
 				nIndex++;
 			}

@@ -201,7 +201,7 @@ namespace licensingInfo
 
 			Byte[] aucBody = Encoding.UTF8.GetBytes( strHTMLFileContents );
 
-			fileStream.Write( Encoding.UTF8.GetBytes( strHTMLFileContents ), 0, aucBody.Length );
+			fileStream.Write( aucBody, 0, aucBody.Length );
 			fileStream.Close();
 
 			htmlResourceStream.Close();

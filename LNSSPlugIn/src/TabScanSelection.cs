@@ -186,7 +186,7 @@ namespace LNSSPlugIn
             /* Enable/disable the tab based on Period */
             p_filter.SelectTab("tabPeriod");
             int ntype = Convert.ToInt32(p_filter.GetProperty("selectedType", true));
-            if (ntype != 4)
+            if (ntype != (int) LANDETRO_PERIOD_FILTERS.LANDETRO_USE_SCANS)
             {
                 checkUseLastScan.Enabled = false;
                 listViewScans.Enabled = false;
@@ -241,7 +241,7 @@ namespace LNSSPlugIn
             {
                 p_filter.SelectTab("tabPeriod");
                 int ntype = Convert.ToInt32(p_filter.GetProperty("selectedType", true));
-                if (ntype != 4)
+                if (ntype != (int) LANDETRO_PERIOD_FILTERS.LANDETRO_USE_SCANS)
                 {
                     return strParam;
                 }
