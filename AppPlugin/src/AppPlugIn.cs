@@ -64,8 +64,8 @@ namespace AppPlugin
                 object[] temp = new object[TabPagesCount+1];
                 for(int i = 0; i < TabPagesCount; i++)
                 {
-                    IEntityPlugin IEntityPlugin = GetTabPage(i);
-                    temp[i] = IEntityPlugin.GetParametersValues(this, filter);
+                    IEntityPlugin entityPlugin = GetTabPage(i);
+                    temp[i] = entityPlugin.GetParametersValues(this, filter);
                 }
 
                 // the framework for the templates of applications
@@ -181,8 +181,8 @@ namespace AppPlugin
                 object[] temp = new object[TabPagesCount+1];
                 for(int i = 0; i < TabPagesCount; i++)
                 {
-                    IEntityPlugin IEntityPlugin = GetTabPage(i);
-                    temp[i] = IEntityPlugin.GetDataParam(this, filter);
+                    IEntityPlugin entityPlugin = GetTabPage(i);
+                    temp[i] = entityPlugin.GetDataParam(this, filter);
                 }
 
                 // the framework for the templates of applications

@@ -54,8 +54,8 @@ namespace LNSSPlugIn
         {
             int LVM_GETHEADER = 0x1000 + 31;
             IntPtr HEADER_HANDLE = SendMessage(lv.Handle, LVM_GETHEADER, new IntPtr(0), new IntPtr(0));
-            int em = 0x1200 + 8;
-            SendMessage(HEADER_HANDLE, em, new IntPtr(0), il.Handle);
+            int HDM_SETIMAGELIST = 0x1200 + 8;
+            SendMessage(HEADER_HANDLE, HDM_SETIMAGELIST, new IntPtr(0), il.Handle);
         }
         public static void SortList(ListView lv, int columnIdx, SortOrder order)
         {

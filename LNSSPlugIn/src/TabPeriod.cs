@@ -78,8 +78,8 @@ namespace LNSSPlugIn
 
         public string GetDataParam(AppPlugIn p_appPlugIn, Filter p_filter)
         {
-            CRMIMODULELib.IDbConfig Banco = new CRMIMODULELib.DbConfigClass();
-            Boolean bDB_ACCESS = (Banco.DataBaseType == (int)DB_TYPE.GFR_DB_ACCESS);
+            CRMIMODULELib.IDbConfig crmiDbConfig = new CRMIMODULELib.DbConfigClass();
+            Boolean bDB_ACCESS = (crmiDbConfig.DataBaseType == (int)DB_TYPE.GFR_DB_ACCESS);
 
             m_appPlugin = p_appPlugIn;
             string sPeriod = "";
