@@ -23,18 +23,17 @@ namespace reporterCRMI
 		public GalleRoStorage( string p_strDTAFile)
 		{
 			storageFile = p_strDTAFile;
-			storageFile = storageFile;
 			doc = new XmlDocument();
 		}
 		
 		// Load encrypted info from file and decrypt it using DES algorithm
-		public int Load( byte[] param1,byte[] param2) {
+		public int Load( byte[] p_desKey,byte[] p_desIV) {
 
 			FileStream fi = new FileStream( storageFile, FileMode.Open,
 				FileAccess.Read );
 
 			System.Security.Cryptography.DES tr_DES = new System.Security.Cryptography.DESCryptoServiceProvider();
-			System.Security.Cryptography.ICryptoTransform decrypter = tr_DES.CreateDecryptor(param1, param2);
+			System.Security.Cryptography.ICryptoTransform decrypter = tr_DES.CreateDecryptor(p_desKey, p_desIV);
 			CryptoStream DesStream = 
 				new CryptoStream(fi, decrypter, CryptoStreamMode.Read);
 
@@ -48,19 +47,18 @@ namespace reporterCRMI
 		}
 
 		// Save info into file and encrypt it using DES algorithm
-		public int Save( byte[] param1,byte[] param2 ) {
+		public int Save( byte[] p_desKey,byte[] p_desIV ) {
 
 			MemoryStream memStream = new MemoryStream();
 			FileStream fo = 
 				new FileStream( storageFile, FileMode.Create, FileAccess.Write );
 
 			System.Security.Cryptography.DES tr_DES = new System.Security.Cryptography.DESCryptoServiceProvider();
-			System.Security.Cryptography.ICryptoTransform encrypter = tr_DES.CreateEncryptor(param1, param2);
+			System.Security.Cryptography.ICryptoTransform encrypter = tr_DES.CreateEncryptor(p_desKey, p_desIV);
 			CryptoStream DesStream = 
 				new CryptoStream(fo, encrypter, CryptoStreamMode.Write);
 
 			doc.Save(memStream);
-			byte[] buffer = new byte[chunkSize];
 
 			memStream.WriteTo(DesStream);
 

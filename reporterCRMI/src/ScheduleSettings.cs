@@ -252,13 +252,13 @@ namespace reporterCRMI
 		protected static readonly byte[] m_desKey = { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08};
 		protected static readonly byte[] m_desIV = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00};
 
-		private string Decrypt(string p_strValue, byte[] param1, byte[] param2)
+		private string Decrypt(string p_strValue, byte[] p_desKey, byte[] p_desIV)
 		{
 			MemoryStream ms = new MemoryStream(Convert.FromBase64String(p_strValue));
 			System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
 
 			System.Security.Cryptography.DES tr_DES = new System.Security.Cryptography.DESCryptoServiceProvider();
-			System.Security.Cryptography.ICryptoTransform decrypter = tr_DES.CreateDecryptor(param1, param2);
+			System.Security.Cryptography.ICryptoTransform decrypter = tr_DES.CreateDecryptor(p_desKey, p_desIV);
 				
 			CryptoStream DesStream = 
 				new CryptoStream(ms, decrypter, CryptoStreamMode.Read);
@@ -270,13 +270,13 @@ namespace reporterCRMI
 			return val;
 		}
 
-		private string Encrypt(string p_strValue, byte[] param1, byte[] param2)
+		private string Encrypt(string p_strValue, byte[] p_desKey, byte[] p_desIV)
 		{
 			MemoryStream ms = new MemoryStream();
 			byte[] bytes = new System.Text.UTF8Encoding().GetBytes(p_strValue);
 
 			System.Security.Cryptography.DES tr_DES = new System.Security.Cryptography.DESCryptoServiceProvider();
-			CryptoStream DesStream = new CryptoStream(ms, tr_DES.CreateEncryptor(param1, param2), CryptoStreamMode.Write);
+			CryptoStream DesStream = new CryptoStream(ms, tr_DES.CreateEncryptor(p_desKey, p_desIV), CryptoStreamMode.Write);
 			DesStream.Write(bytes, 0, bytes.Length);
 			DesStream.Close();
 
